@@ -40,7 +40,7 @@ public class CameraCrl
         EventSystem.SubscribeToEvent(EventID.ET_Touch, (EventSystem.EventCallback)OnCameraMove);
         EventSystem.SubscribeToEvent(EventID.ET_Pinch, (EventSystem.EventCallback)OnZoomTo);
         EventSystem.SubscribeToEvent(EventID.ET_Touch2Start, (EventSystem.EventCallback)OnTouch2Start);
-        EventSystem.SubscribeToEvent(EventID.ET_Touch2Start, (EventSystem.EventCallback)OnTouch2End);
+        EventSystem.SubscribeToEvent(EventID.ET_Touch2End, (EventSystem.EventCallback)OnTouch2End);
         m_Ground = new Plane(Vector3.up, Vector3.zero);
     }
 
@@ -53,7 +53,7 @@ public class CameraCrl
         EventSystem.UnsubscribeFromEvent(EventID.ET_Touch, (EventSystem.EventCallback)OnCameraMove);
         EventSystem.UnsubscribeFromEvent(EventID.ET_Pinch, (EventSystem.EventCallback)OnZoomTo);
         EventSystem.UnsubscribeFromEvent(EventID.ET_Touch2Start, (EventSystem.EventCallback)OnTouch2Start);
-        EventSystem.UnsubscribeFromEvent(EventID.ET_Touch2Start, (EventSystem.EventCallback)OnTouch2End);
+        EventSystem.UnsubscribeFromEvent(EventID.ET_Touch2End, (EventSystem.EventCallback)OnTouch2End);
     }
     #endregion
 
@@ -69,7 +69,7 @@ public class CameraCrl
             Camera.main.transform.eulerAngles = new Vector3(90, 90, 90);
         }
 
-        if (GameMgr.currGameState == GameMgr.GameState.Prepare)
+        if (GameMgr.currGameState == GameMgr.GameState.Normal)
         {
             Camera.main.transform.position = new Vector3(3.5f, 12.0f, -2.0f);
             Camera.main.transform.eulerAngles = new Vector3(60, 0, 0);

@@ -26,17 +26,17 @@ public class ConfigManager
     public static void Init()
 	{
 		// A missing file or a bad key makes Init throw, leaving the later tables unloaded.
-		m_HeroCfgs = ConfigUtil.ReadDict<int, HeroInfo>("HeroInfo");
-		m_BuildingCfgs = ConfigUtil.ReadDict<int, BuildingInfo>("BuildingInfo");
-		m_ChapterCfgs = ConfigUtil.ReadDict<int, ChapterInfo>("ChapterInfo");
-		m_ChapterDetailCfgs = ConfigUtil.ReadDict<int, ChapterDetailInfo>("ChapterDetailInfo");
-		m_SkillCfgs = ConfigUtil.ReadDict<int, SkillInfo>("SkillInfo");
-		m_ItemCfgs = ConfigUtil.ReadDict<int, ItemInfo>("ItemInfo");
-		m_EventCfgs = ConfigUtil.ReadDict<int, EventInfo>("EventInfo");
-		m_CityBuildingCfgs = ConfigUtil.ReadDict<int, CityBuildingInfo>("CityBuildingInfo");
-		m_AchievementCfgs = ConfigUtil.ReadDict<int, AchievementInfo>("AchievementInfo");
-        m_TechnologyCfgs = ConfigUtil.ReadDict<string, TechnologyInfo>("TechnologyInfo");
-        m_AnimTimeCfgs = ConfigUtil.ReadDict<string, float>("AnimTime");
+		m_HeroCfgs = ReadDict<int, HeroInfo>("HeroInfo");
+		m_BuildingCfgs = ReadDict<int, BuildingInfo>("BuildingInfo");
+		m_ChapterCfgs = ReadDict<int, ChapterInfo>("ChapterInfo");
+		m_ChapterDetailCfgs = ReadDict<int, ChapterDetailInfo>("ChapterDetailInfo");
+		m_SkillCfgs = ReadDict<int, SkillInfo>("SkillInfo");
+		m_ItemCfgs = ReadDict<int, ItemInfo>("ItemInfo");
+		m_EventCfgs = ReadDict<int, EventInfo>("EventInfo");
+		m_CityBuildingCfgs = ReadDict<int, CityBuildingInfo>("CityBuildingInfo");
+		m_AchievementCfgs = ReadDict<int, AchievementInfo>("AchievementInfo");
+        m_TechnologyCfgs = ReadDict<string, TechnologyInfo>("TechnologyInfo");
+        m_AnimTimeCfgs = ReadDict<string, float>("AnimTime");
     }
 	//===============================================================
 	public static HeroInfo GetHero(int key)

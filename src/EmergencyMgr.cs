@@ -168,7 +168,7 @@ public class EmergencyMgr
                 }
                 break;
             case EmergencyType.Tornado:
-                if (GameMgr.currGameState == GameMgr.GameState.BuildCastle)
+                if (GameMgr.currGameState == GameMgr.GameState.Normal)
                 {
                     Effect eff1 = CreateEffect(50030, emergencyPos1.position);
                     Effect eff2 = CreateEffect(50030, emergencyPos2.position);
@@ -183,7 +183,7 @@ public class EmergencyMgr
                 }
                 break;
             case EmergencyType.HPCurse:
-                if (GameMgr.currGameState == GameMgr.GameState.BuildCastle)
+                if (GameMgr.currGameState == GameMgr.GameState.Normal)
                 {
                     Effect eff1 = CreateEffect(90010, emergencyPos1.position);
                     Effect eff2 = CreateEffect(90010, emergencyPos2.position);
@@ -194,7 +194,7 @@ public class EmergencyMgr
         }
 
         // 发事件时提示玩家
-        if (GameMgr.currGameState == GameMgr.GameState.BuildCastle)
+        if (GameMgr.currGameState == GameMgr.GameState.Normal)
         {
             MessageMgr.SetRemind("突发事件", RemindTips.GetEmergencyDesc(currEmergency));
         }

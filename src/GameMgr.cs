@@ -447,8 +447,8 @@ public class GameMgr : MonoBehaviour {
     }
 
     /// <summary>
-    /// Base amounts are 100, 60 and 120. The bonus set by maxRound is always overwritten by the
-    /// round bands below. For example, round 25 gives rate 15. Each amount is scaled by a random
+    /// Base amounts are 100, 60 and 120. The round bands below scale the 1.2 bonus of a finished or
+    /// endless chapter. For example, round 25 gives rate 15 (18 with the bonus). Each amount is scaled by a random
     /// factor of ±5% and cut to an integer.
     /// </summary>
     public static int[] GetFinalResource() {
@@ -463,19 +463,19 @@ public class GameMgr : MonoBehaviour {
         }
 
         if (roundCounts > bossTurn && roundCounts <= 20) {
-            rate = 4f + (roundCounts - bossTurn) * 0.6f;
+            rate *= 4f + (roundCounts - bossTurn) * 0.6f;
         }
         else if (roundCounts > 20 && roundCounts <= 30) {
-            rate = 10f + (roundCounts - 20) * 1f;
+            rate *= 10f + (roundCounts - 20) * 1f;
         }
         else if (roundCounts > 30 && roundCounts <= 40) {
-            rate = 20f + (roundCounts - 30) * 1.2f;
+            rate *= 20f + (roundCounts - 30) * 1.2f;
         }
         else if (roundCounts > 40) {
-            rate = 32f + (roundCounts - 40) * 0.8f;
+            rate *= 32f + (roundCounts - 40) * 0.8f;
         }
         else {
-            rate = roundCounts * 0.4f;
+            rate *= roundCounts * 0.4f;
         }
 
         float stoneRate = Global.instance.currDetailEntity.chapterDetailInfo.stoneRate;

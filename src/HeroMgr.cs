@@ -327,7 +327,7 @@ public class HeroMgr
         {
             towerList = new int[5] { 1004, 1010, 1012, 1013, 1014 };
         }
-        int index = Global.random.Range(0, towerList.Length - 1);
+        int index = Global.random.Range(0, towerList.Length);
         // Reinforcements appear at the fourth trial point and are tracked separately so they can
         // be reset as a group.
         GameObject reiObj = CreateTower(m_TrialPos4.transform.position, towerList[index]);

@@ -99,7 +99,6 @@ public class MineralMgr
     /// <param name="_gold"></param>
     public static void ChangeGold(int _gold)
     {
-        _gold = Math.Abs(_gold);
         if (gold + _gold < 0)
             return;
         gold += _gold;
@@ -112,7 +111,6 @@ public class MineralMgr
     /// <param name="_tech"></param>
     public static void ChangeTech(int _tech)
     {
-        _tech = Math.Abs(_tech);
         if (tech + _tech < 0)
             return;
         tech += _tech;

@@ -178,6 +178,7 @@ public class SacrificeWd : MonoBehaviour
                     {
                         ShowItemGrid(gridObjList[i + 1], itemList[i]);
                         ShowItemGrid(gridObjList[i + 2], itemList[i+1]);
+                        break;
                     }
                     else if (i==1)
                     {

@@ -72,8 +72,8 @@ public class TavernWd : MonoBehaviour
     }
 
     /// <summary>
-    /// Reuses one event panel for every event. Each call adds another listener to the confirm and
-    /// give-up buttons without removing earlier ones.
+    /// Reuses one event panel for every event. Each call clears the confirm and give-up buttons'
+    /// earlier listeners before adding its own.
     /// </summary>
     private void CreatEvent(EventInfo eventInfo)
     {
@@ -92,6 +92,8 @@ public class TavernWd : MonoBehaviour
         eventDesc.gameObject.SetActive(true);
         eventDesc.text = eventInfo.desc;
         dropDesc.text = eventInfo.dropDesc;
+        EventTriggerListener.RemoveListener(comfirmBT);
+        EventTriggerListener.RemoveListener(giveUpBT);
         EventTriggerListener.Get(comfirmBT).onPointerUp.AddListener(
                 (PointerEventData eventData) => { OnClickConfirmBT(eventData, eventInfo); });
         EventTriggerListener.Get(giveUpBT).onPointerUp.AddListener(

@@ -6,7 +6,7 @@ using UnityEngine;
 /// Caches load requests by path through weak references: an entry lives only while some caller
 /// still holds its LoadingRequest.
 /// </summary>
-public class AssetBundleManager
+public class ResourceManager
 {
 	public static void Init()
 	{
@@ -23,14 +23,18 @@ public class AssetBundleManager
         m_Timer = null;
     }
 
-    public static LoadingRequest LoadSync(string path)
+    public static LoadingRequest LoadSync(string path, Action<LoadingRequest> callback)
     {
         WeakReference weakRef;
         if (m_Requests.TryGetValue(path, out weakRef))
         {
             LoadingRequest _request = weakRef.Target as LoadingRequest;
             if (_request != null && !_request.IsExpired())
+            {
+                if (callback != null)
+                    callback(_request);
                 return _request;
+            }
 
             // Removed before the Add below, which throws on an existing key.
             m_Requests.Remove(path);
@@ -44,6 +48,8 @@ public class AssetBundleManager
 
         m_Requests.Add(path, new WeakReference(request));
 
+        if (callback != null)
+            callback(request);
         return request;
     }
 

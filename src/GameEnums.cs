@@ -1,0 +1,6 @@
+/// <summary>
+/// UIMgr imports this namespace; the game's enums themselves live in the global namespace.
+/// </summary>
+namespace GameEnums
+{
+}

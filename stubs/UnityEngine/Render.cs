@@ -1,0 +1,266 @@
+// Stand-in for the Unity engine: rendering and animation placeholders (Renderer, Material, Sprite, Texture, Projector, Animator, AnimationCurve).
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class Shader : Object
+    {
+        public static Shader Find(string name)
+        {
+            Shader s = new Shader();
+            s.name = name;
+            return s;
+        }
+    }
+
+    // A blank material: colours by property name (with "_Color" present), and the main texture's offset.
+    public class Material : Object
+    {
+        internal Dictionary<string, Color> m_Colors = new Dictionary<string, Color>();
+        internal Renderer m_Owner;
+
+        public Shader shader;
+        public Texture mainTexture;
+        public Vector2 mainTextureOffset;
+        public Vector2 mainTextureScale = Vector2.one;
+
+        public Material(Shader shader)
+        {
+            this.shader = shader;
+            m_Colors["_Color"] = Color.white;
+        }
+
+        public Material(Material source)
+        {
+            name = source.name;
+            shader = source.shader;
+            mainTexture = source.mainTexture;
+            mainTextureOffset = source.mainTextureOffset;
+            mainTextureScale = source.mainTextureScale;
+            m_Colors = new Dictionary<string, Color>(source.m_Colors);
+        }
+
+        public Color color
+        {
+            get { return GetColor("_Color"); }
+            set { SetColor("_Color", value); }
+        }
+
+        public bool HasProperty(string name) { return m_Colors.ContainsKey(name); }
+
+        public void SetColor(string name, Color value) { m_Colors[name] = value; }
+
+        public Color GetColor(string name)
+        {
+            Color c;
+            return m_Colors.TryGetValue(name, out c) ? c : new Color(0f, 0f, 0f, 0f);
+        }
+
+        internal override Object CloneAsset() { return new Material(this); }
+    }
+
+    public class Texture : Object
+    {
+        public int width;
+        public int height;
+    }
+
+    public class Texture2D : Texture
+    {
+        public Texture2D(int width, int height)
+        {
+            this.width = width;
+            this.height = height;
+        }
+    }
+
+    public class Sprite : Object
+    {
+        public Texture2D texture { get; private set; }
+        public Rect rect { get; private set; }
+
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
+        {
+            Sprite s = new Sprite();
+            s.texture = texture;
+            s.rect = rect;
+            return s;
+        }
+    }
+
+    public class Renderer : Component
+    {
+        private bool m_Enabled = true;
+        internal Material m_Material;
+
+        public bool enabled
+        {
+            get { return m_Enabled; }
+            set { m_Enabled = value; }
+        }
+
+        // True while the object is active and the renderer enabled (there is no view to test against).
+        public bool isVisible { get { return IsAlive && m_Enabled && gameObject.activeInHierarchy; } }
+
+        // This renderer's own material: the shared one is copied on first use, as in Unity.
+        public Material material
+        {
+            get
+            {
+                if ((object)m_Material == null)
+                    m_Material = new Material((Shader)null);
+                if (!ReferenceEquals(m_Material.m_Owner, this))
+                {
+                    m_Material = new Material(m_Material);
+                    m_Material.m_Owner = this;
+                }
+                return m_Material;
+            }
+            set
+            {
+                m_Material = value;
+            }
+        }
+
+        public Material sharedMaterial
+        {
+            get { return m_Material; }
+            set { m_Material = value; }
+        }
+    }
+
+    public class MeshRenderer : Renderer
+    {
+    }
+
+    public class SkinnedMeshRenderer : Renderer
+    {
+    }
+
+    public class Projector : Behaviour
+    {
+        public float orthographicSize = 10f;
+        public bool orthographic;
+        public float fieldOfView = 60f;
+        public float nearClipPlane = 0.1f;
+        public float farClipPlane = 100f;
+        public Material material;
+    }
+
+    // Keeps its parameters and speed; there is no animation. 'triggers' lists every SetTrigger call, in order.
+    public class Animator : Behaviour
+    {
+        public float speed = 1f;
+        public readonly List<string> triggers = new List<string>();
+        private readonly Dictionary<string, int> m_Integers = new Dictionary<string, int>();
+        private readonly Dictionary<string, float> m_Floats = new Dictionary<string, float>();
+        private readonly Dictionary<string, bool> m_Bools = new Dictionary<string, bool>();
+
+        public void SetTrigger(string name) { triggers.Add(name); }
+        public void ResetTrigger(string name) { }
+
+        public void SetInteger(string name, int value) { m_Integers[name] = value; }
+
+        public int GetInteger(string name)
+        {
+            int v;
+            return m_Integers.TryGetValue(name, out v) ? v : 0;
+        }
+
+        public void SetFloat(string name, float value) { m_Floats[name] = value; }
+
+        public float GetFloat(string name)
+        {
+            float v;
+            return m_Floats.TryGetValue(name, out v) ? v : 0f;
+        }
+
+        public void SetBool(string name, bool value) { m_Bools[name] = value; }
+
+        public bool GetBool(string name)
+        {
+            bool v;
+            return m_Bools.TryGetValue(name, out v) && v;
+        }
+    }
+
+    public struct Keyframe
+    {
+        public float time;
+        public float value;
+        public float inTangent;
+        public float outTangent;
+
+        public Keyframe(float time, float value)
+        {
+            this.time = time;
+            this.value = value;
+            inTangent = 0f;
+            outTangent = 0f;
+        }
+
+        public Keyframe(float time, float value, float inTangent, float outTangent)
+        {
+            this.time = time;
+            this.value = value;
+            this.inTangent = inTangent;
+            this.outTangent = outTangent;
+        }
+    }
+
+    // Hermite segments between keys; clamped before the first and after the last key.
+    public class AnimationCurve
+    {
+        public Keyframe[] keys;
+
+        public AnimationCurve(params Keyframe[] keys)
+        {
+            this.keys = keys ?? new Keyframe[0];
+            Array.Sort(this.keys, (a, b) => a.time.CompareTo(b.time));
+        }
+
+        public int length { get { return keys.Length; } }
+
+        public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
+        {
+            float slope = timeEnd != timeStart ? (valueEnd - valueStart) / (timeEnd - timeStart) : 0f;
+            return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, slope), new Keyframe(timeEnd, valueEnd, slope, 0f));
+        }
+
+        public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd)
+        {
+            return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, 0f), new Keyframe(timeEnd, valueEnd, 0f, 0f));
+        }
+
+        public float Evaluate(float time)
+        {
+            if (keys.Length == 0)
+                return 0f;
+            if (time <= keys[0].time)
+                return keys[0].value;
+            Keyframe last = keys[keys.Length - 1];
+            if (time >= last.time)
+                return last.value;
+            for (int i = 0; i < keys.Length - 1; i++)
+            {
+                Keyframe a = keys[i];
+                Keyframe b = keys[i + 1];
+                if (time > b.time)
+                    continue;
+                float dt = b.time - a.time;
+                if (dt <= 0f)
+                    return b.value;
+                float t = (time - a.time) / dt;
+                float t2 = t * t;
+                float t3 = t2 * t;
+                float h00 = 2f * t3 - 3f * t2 + 1f;
+                float h10 = t3 - 2f * t2 + t;
+                float h01 = -2f * t3 + 3f * t2;
+                float h11 = t3 - t2;
+                return h00 * a.value + h10 * dt * a.outTangent + h01 * b.value + h11 * dt * b.inTangent;
+            }
+            return last.value;
+        }
+    }
+}
