@@ -42,45 +42,154 @@ public class HeroCrl : MonoBehaviour
     public float currAttackRate;
     public float currRunSpeed;
 
+    // A critical hit deals this many times the normal damage.
+    float criticalRate = 2f;
+
     /// <summary>
-    /// The nearest live monster within attack range, or null.
+    /// The nearest monster in HeroMgr.monsterList that is not dead, at any distance, or null.
     /// </summary>
     public MonsterCrl GetNearestMonster()
     {
-        // TODO(issue "Combat units")
-        return null;
+        MonsterCrl nearest = null;
+        float minDistance = float.MaxValue;
+        for (int i = 0; i < HeroMgr.monsterList.Count; i++)
+        {
+            if (HeroMgr.monsterList[i].isDead)
+            {
+                continue;
+            }
+            float distance = Vector3.Distance(transform.position, HeroMgr.monsterList[i].transform.position);
+            if (distance < minDistance)
+            {
+                minDistance = distance;
+                nearest = HeroMgr.monsterList[i];
+            }
+        }
+        return nearest;
     }
 
     /// <summary>
-    /// Attacks enemy with the basic attack once it is in range and the attack is ready.
+    /// Casts at enemy when the running animation is done: first a ready active skill whose range
+    /// reaches it (towers and monsters only), else the basic attack, skillInfo[0], once its
+    /// cooldown of currAttackRate seconds is over. Ranges are in hundredths of a unit, as run
+    /// speeds are: 150 reaches 1.5.
     /// </summary>
     public void OnAttack()
     {
-        // TODO(issue "Combat units")
+        if (isDead || enemy == null || enemy.isDead)
+        {
+            return;
+        }
+        // An attack or skill animation that is still playing is not cut short.
+        if (!animCrl.isAnimationDone(heroState))
+        {
+            return;
+        }
+        currAction = ActionState.None;
+
+        float distance = Vector3.Distance(transform.position, enemy.transform.position);
+        // The commander's other skills are used from its skill buttons (CommanderCrl.UseSkill).
+        if (heroType != HeroType.Commander)
+        {
+            for (int i = 1; i < skillInfo.Length; i++)
+            {
+                if (!IsActiveSkill(skillInfo[i]) || distance > skillInfo[i].skillRange / 100)
+                {
+                    continue;
+                }
+                if (coolDown.GetCoolDown(skillInfo[i].name) > 0)
+                {
+                    continue;
+                }
+                CastSkill(skillInfo[i], skillInfo[i].coolTime);
+                return;
+            }
+        }
+
+        if (distance > skillInfo[0].skillRange / 100 || coolDown.GetCoolDown(skillInfo[0].name) > 0)
+        {
+            return;
+        }
+        CastSkill(skillInfo[0], currAttackRate);
     }
 
     /// <summary>
-    /// Moves toward enemy until it is in range, then attacks.
+    /// Walks toward enemy while it is out of the basic attack's range; in range, stops and attacks.
+    /// A running attack or skill animation is finished first.
     /// </summary>
     public void MoveAndAttack()
     {
-        // TODO(issue "Combat units")
+        if (enemy == null || enemy.isDead)
+        {
+            return;
+        }
+        if (!animCrl.isAnimationDone(heroState))
+        {
+            return;
+        }
+        float distance = Vector3.Distance(transform.position, enemy.transform.position);
+        if (distance > skillInfo[0].skillRange / 100)
+        {
+            // A monster without a nav agent cannot walk and waits for targets to come in range.
+            if (nav == null)
+            {
+                return;
+            }
+            // The agent and the obstacle on one unit are never on together.
+            if (navObstacle != null)
+            {
+                navObstacle.enabled = false;
+            }
+            nav.enabled = true;
+            nav.isStopped = false;
+            nav.SetDestination(enemy.transform.position);
+            return;
+        }
+        StopMove();
+        OnAttack();
     }
 
     /// <summary>
-    /// Stops moving and plays the stand animation.
+    /// Stops moving and plays the stand animation, unless the unit already stands.
     /// </summary>
     public void StopToStand()
     {
-        // TODO(issue "Combat units")
+        StopMove();
+        currAction = ActionState.None;
+        if (heroState != State.Stand)
+        {
+            animCrl.PlayAnim(State.Stand);
+        }
     }
 
     /// <summary>
-    /// Takes rate times the damage attacker deals to this unit.
+    /// Takes rate times CombatMgr.CaculateDamage(attacker, this), doubled on a critical hit of the
+    /// attacker and nothing when this unit dodges. Hits that land on a dead unit or outside combat
+    /// (delayed hits of a finished round) are ignored. Death is left to the unit's own Update.
     /// </summary>
     public void TakeDamage(float rate, HeroCrl attacker)
     {
-        // TODO(issue "Combat units")
+        if (isDead || attacker == null || GameMgr.currGameState != GameMgr.GameState.Combat)
+        {
+            return;
+        }
+        if (SkillMgr.IsDodge(this))
+        {
+            ShowFloatText("闪避");
+            return;
+        }
+        float damage = CombatMgr.CaculateDamage(attacker, this) * rate;
+        if (SkillMgr.IsCritical(attacker))
+        {
+            damage = damage * criticalRate;
+            ShowFloatText(string.Format("<color=red>暴击 -{0}</color>", (int)damage));
+        }
+        else
+        {
+            ShowFloatText(string.Format("-{0}", (int)damage));
+        }
+        currLife -= damage;
+        lifeBar.RefreshLifeBar();
     }
 
     /// <summary>
@@ -88,6 +197,72 @@ public class HeroCrl : MonoBehaviour
     /// </summary>
     public void RecoverHp(float amount)
     {
-        // TODO(issue "Combat units")
+        if (isDead)
+        {
+            return;
+        }
+        currLife += amount;
+        currLife = currLife > heroInfo.combatInfo.life ? heroInfo.combatInfo.life : currLife;
+        lifeBar.RefreshLifeBar();
+    }
+
+    /// <summary>
+    /// Scripts 1, 2 and 12 are basic attacks (in slot 1, 1 and 2 mark dodge and critical, see
+    /// SkillMgr.IsDodge); 0 has no script. The others are active skills.
+    /// </summary>
+    static bool IsActiveSkill(SkillInfo skill)
+    {
+        switch (skill.scriptID)
+        {
+            case 0:
+            case 1:
+            case 2:
+            case 12:
+                return false;
+        }
+        return true;
+    }
+
+    /// <summary>
+    /// Faces enemy and starts the skill; SkillMgr plays its animation and times its hits.
+    /// </summary>
+    void CastSkill(SkillInfo skill, float coolTime)
+    {
+        StopMove();
+        Vector3 target = enemy.transform.position;
+        transform.LookAt(new Vector3(target.x, transform.position.y, target.z));
+        coolDown.SetCoolDown(skill.name, coolTime);
+        currAction = ActionState.Doing;
+        SkillMgr.StartSkill(skill.classID, this, enemy);
+    }
+
+    /// <summary>
+    /// Turns the nav agent off and the obstacle on, so standing units are walked around.
+    /// </summary>
+    void StopMove()
+    {
+        if (nav != null && nav.enabled)
+        {
+            nav.isStopped = true;
+            nav.ResetPath();
+            nav.enabled = false;
+        }
+        if (navObstacle != null)
+        {
+            navObstacle.enabled = true;
+        }
+    }
+
+    void ShowFloatText(string text)
+    {
+        Vector3 pos = transform.position + Vector3.up * 2f;
+        if (floatText == null)
+        {
+            floatText = new FloatText(text, pos, heroModel);
+        }
+        else
+        {
+            floatText.ShowFloatText(text, pos);
+        }
     }
 }

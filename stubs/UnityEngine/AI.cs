@@ -4,29 +4,10 @@ namespace UnityEngine.AI
     public class NavMeshAgent : Behaviour
     {
         public float speed = 3.5f;
-        public float angularSpeed = 120f;
-        public float acceleration = 8f;
         public float stoppingDistance;
-        public float radius = 0.5f;
-        public float height = 2f;
-        public bool updatePosition = true;
-        public bool updateRotation = true;
-        public bool autoBraking = true;
         private Vector3 m_Destination;
         private bool m_HasPath;
         private bool m_IsStopped;
-        private Vector3 m_Velocity;
-
-        public Vector3 destination
-        {
-            get { return m_HasPath ? m_Destination : transform.position; }
-            set { SetDestination(value); }
-        }
-
-        public bool hasPath { get { return m_HasPath; } }
-        public bool pathPending { get { return false; } }
-        public Vector3 velocity { get { return m_Velocity; } set { m_Velocity = value; } }
-        public bool isOnNavMesh { get { return isActiveAndEnabled; } }
 
         public bool isStopped
         {
@@ -34,7 +15,7 @@ namespace UnityEngine.AI
             set { m_IsStopped = value; }
         }
 
-        // Flat distance left to the destination; 0 without a path.
+        // Straight-line distance left to the destination; 0 without one.
         public float remainingDistance
         {
             get { return m_HasPath ? Vector3.Distance(transform.position, m_Destination) : 0f; }
@@ -55,24 +36,12 @@ namespace UnityEngine.AI
         public void ResetPath()
         {
             m_HasPath = false;
-            m_Velocity = Vector3.zero;
         }
 
-        public bool Warp(Vector3 newPosition)
-        {
-            transform.position = newPosition;
-            m_HasPath = false;
-            return true;
-        }
-
-        public void Stop() { m_IsStopped = true; }
-        public void Resume() { m_IsStopped = false; }
-
-        // Each frame: a straight step toward the destination at speed, stopping at stoppingDistance.
+        // Each frame: a straight step toward the destination at speed, stopping at stoppingDistance, facing the motion.
         private void Update()
         {
-            m_Velocity = Vector3.zero;
-            if (!m_HasPath || m_IsStopped || !updatePosition)
+            if (!m_HasPath || m_IsStopped)
                 return;
             Vector3 pos = transform.position;
             Vector3 to = m_Destination - pos;
@@ -82,10 +51,8 @@ namespace UnityEngine.AI
             float step = Mathf.Min(speed * Time.deltaTime, dist - stoppingDistance);
             Vector3 dir = to / dist;
             transform.position = pos + dir * step;
-            if (Time.deltaTime > 0f)
-                m_Velocity = dir * (step / Time.deltaTime);
             Vector3 flat = new Vector3(dir.x, 0f, dir.z);
-            if (updateRotation && flat.sqrMagnitude > 1e-6f)
+            if (flat.sqrMagnitude > 1e-6f)
                 transform.rotation = Quaternion.LookRotation(flat);
         }
     }
@@ -93,11 +60,6 @@ namespace UnityEngine.AI
     public class NavMeshObstacle : Behaviour
     {
         public float radius = 0.5f;
-        public float height = 2f;
-        public Vector3 center;
-        public Vector3 size = Vector3.one;
-        public bool carving;
         public float carvingMoveThreshold = 0.1f;
-        public float carvingTimeToStationary = 0.5f;
     }
 }

@@ -9,14 +9,6 @@ namespace UnityEngine
     public static class Application
     {
         public static string streamingAssetsPath { get { return Path.Combine(AppContext.BaseDirectory, "StreamingAssets"); } }
-        public static string persistentDataPath { get { return AppContext.BaseDirectory; } }
-        public static string dataPath { get { return AppContext.BaseDirectory; } }
-        public static bool isPlaying { get { return true; } }
-
-        public static void Quit()
-        {
-            Engine.Quit();
-        }
     }
 
     public static class Screen
@@ -112,12 +104,7 @@ namespace UnityEngine
 
     public static class Random
     {
-        static System.Random s_Random = new System.Random();
-
-        public static void InitState(int seed)
-        {
-            s_Random = new System.Random(seed);
-        }
+        static readonly System.Random s_Random = new System.Random();
 
         // max excluded.
         public static int Range(int min, int max)
@@ -130,8 +117,6 @@ namespace UnityEngine
         {
             return min + (float)s_Random.NextDouble() * (max - min);
         }
-
-        public static float value { get { return (float)s_Random.NextDouble(); } }
 
         public static Vector3 insideUnitSphere
         {

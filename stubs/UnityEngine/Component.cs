@@ -12,13 +12,13 @@ namespace UnityEngine
         internal bool m_EnableCalled;
 
         public GameObject gameObject { get { return m_GameObject; } }
-        public Transform transform { get { return m_GameObject != null ? m_GameObject.transform : null; } }
 
-        public string tag
+        // Called on a clone made by Instantiate, after its references are remapped.
+        internal virtual void OnCloned()
         {
-            get { return m_GameObject.tag; }
-            set { m_GameObject.tag = value; }
         }
+
+        public Transform transform { get { return m_GameObject != null ? m_GameObject.transform : null; } }
 
         public override string name
         {
@@ -32,17 +32,12 @@ namespace UnityEngine
 
         internal override bool IsAlive { get { return !m_Destroyed && (object)m_GameObject != null && !m_GameObject.m_Destroyed; } }
 
-        public bool CompareTag(string tag) { return m_GameObject.CompareTag(tag); }
-
         public T GetComponent<T>() { return m_GameObject.GetComponent<T>(); }
         public Component GetComponent(Type type) { return m_GameObject.GetComponent(type); }
-        public Component GetComponent(string type) { return m_GameObject.GetComponent(type); }
         public T GetComponentInChildren<T>() { return m_GameObject.GetComponentInChildren<T>(); }
         public T GetComponentInChildren<T>(bool includeInactive) { return m_GameObject.GetComponentInChildren<T>(includeInactive); }
         public T[] GetComponentsInChildren<T>() { return m_GameObject.GetComponentsInChildren<T>(); }
         public T[] GetComponentsInChildren<T>(bool includeInactive) { return m_GameObject.GetComponentsInChildren<T>(includeInactive); }
-        public T GetComponentInParent<T>() { return m_GameObject.GetComponentInParent<T>(); }
-        public T[] GetComponents<T>() { return m_GameObject.GetComponents<T>(); }
     }
 
     public class Behaviour : Component
@@ -69,17 +64,10 @@ namespace UnityEngine
 
     public class MonoBehaviour : Behaviour
     {
-        public bool useGUILayout = true;
-
         // Calls the named method (any access, no parameters) after time seconds of game time.
         public void Invoke(string methodName, float time)
         {
-            Engine.AddInvoke(this, methodName, time, -1f);
-        }
-
-        public void InvokeRepeating(string methodName, float time, float repeatRate)
-        {
-            Engine.AddInvoke(this, methodName, time, repeatRate);
+            Engine.AddInvoke(this, methodName, time);
         }
 
         public void CancelInvoke()
@@ -90,16 +78,6 @@ namespace UnityEngine
         public void CancelInvoke(string methodName)
         {
             Engine.CancelInvoke(this, methodName);
-        }
-
-        public bool IsInvoking(string methodName)
-        {
-            return Engine.IsInvoking(this, methodName);
-        }
-
-        public static void print(object message)
-        {
-            Debug.Log(message);
         }
     }
 
@@ -145,15 +123,5 @@ namespace UnityEngine
 
         public string componentMenu { get; }
         public int componentOrder { get; }
-    }
-
-    [AttributeUsage(AttributeTargets.Field)]
-    public sealed class SerializeField : Attribute
-    {
-    }
-
-    [AttributeUsage(AttributeTargets.Field)]
-    public sealed class HideInInspector : Attribute
-    {
     }
 }

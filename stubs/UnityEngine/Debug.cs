@@ -6,7 +6,6 @@ namespace UnityEngine
     public enum LogType
     {
         Error = 0,
-        Assert = 1,
         Warning = 2,
         Log = 3,
         Exception = 4
@@ -21,7 +20,7 @@ namespace UnityEngine
         {
             string line = type == LogType.Log ? text : type + ": " + text;
             Console.Out.WriteLine(line);
-            if (type == LogType.Error || type == LogType.Exception || type == LogType.Assert)
+            if (type == LogType.Error || type == LogType.Exception)
                 Engine.Errors.Add(text);
             Action<LogType, string> h = onLog;
             if (h != null)
@@ -29,13 +28,9 @@ namespace UnityEngine
         }
 
         public static void Log(object message) { Write(LogType.Log, Convert.ToString(message)); }
-        public static void Log(object message, Object context) { Log(message); }
         public static void LogFormat(string format, params object[] args) { Write(LogType.Log, string.Format(format, args)); }
         public static void LogWarning(object message) { Write(LogType.Warning, Convert.ToString(message)); }
-        public static void LogWarning(object message, Object context) { LogWarning(message); }
-        public static void LogWarningFormat(string format, params object[] args) { Write(LogType.Warning, string.Format(format, args)); }
         public static void LogError(object message) { Write(LogType.Error, Convert.ToString(message)); }
-        public static void LogError(object message, Object context) { LogError(message); }
         public static void LogErrorFormat(string format, params object[] args) { Write(LogType.Error, string.Format(format, args)); }
 
         // Type, message and the top of the stack, as Unity prints it; the exception is kept in Engine.Exceptions.
@@ -51,12 +46,5 @@ namespace UnityEngine
             Write(LogType.Exception, exception.GetType().Name + ": " + exception.Message + top);
         }
 
-        public static void LogException(Exception exception, Object context) { LogException(exception); }
-
-        public static void Assert(bool condition)
-        {
-            if (!condition)
-                Write(LogType.Assert, "Assertion failed");
-        }
     }
 }

@@ -15,7 +15,6 @@ namespace UnityEngine
             public MonoBehaviour target;
             public string method;
             public float due;
-            public float repeat;
         }
 
         static readonly List<GameObject> s_Roots = new List<GameObject>();
@@ -137,7 +136,6 @@ namespace UnityEngine
             s_LastPointer = screenPos;
             PointerEventData data = Pointer(target, screenPos);
             data.pointerPress = target;
-            data.rawPointerPress = target;
             return Dispatch<IPointerDownHandler>(target, h => h.OnPointerDown(data));
         }
 
@@ -604,7 +602,10 @@ namespace UnityEngine
             List<Component> cloned = new List<Component>();
             GameObject root = CloneObject(srcGo, map, cloned);
             foreach (Component c in cloned)
+            {
                 RemapFields(c, map);
+                c.OnCloned();
+            }
             root.name = srcGo.name + "(Clone)";
 
             Transform src = srcGo.m_Transform;
@@ -817,7 +818,7 @@ namespace UnityEngine
 
         // ---- Invoke ----
 
-        internal static void AddInvoke(MonoBehaviour target, string method, float time, float repeat)
+        internal static void AddInvoke(MonoBehaviour target, string method, float time)
         {
             if (!target.IsAlive)
                 return;
@@ -825,7 +826,6 @@ namespace UnityEngine
             e.target = target;
             e.method = method;
             e.due = Time.time + Math.Max(0f, time);
-            e.repeat = repeat;
             s_Invokes.Add(e);
         }
 
@@ -834,11 +834,6 @@ namespace UnityEngine
             if ((object)target == null)
                 return;
             s_Invokes.RemoveAll(e => ReferenceEquals(e.target, target) && (method == null || e.method == method));
-        }
-
-        internal static bool IsInvoking(MonoBehaviour target, string method)
-        {
-            return s_Invokes.Exists(e => ReferenceEquals(e.target, target) && (method == null || e.method == method));
         }
 
         static void RunInvokes()
@@ -854,10 +849,7 @@ namespace UnityEngine
                 }
                 if (e.due > Time.time)
                     continue;
-                if (e.repeat > 0f)
-                    e.due += e.repeat;
-                else
-                    s_Invokes.Remove(e);
+                s_Invokes.Remove(e);
                 MethodInfo m = FindMethod(e.target.GetType(), e.method);
                 if (m == null)
                 {

@@ -48,8 +48,6 @@ namespace UnityEngine
             set { m_Tag = value ?? "Untagged"; }
         }
 
-        public bool CompareTag(string tag) { return m_Tag == tag; }
-
         public bool activeSelf { get { return m_ActiveSelf; } }
 
         public bool activeInHierarchy
@@ -61,13 +59,6 @@ namespace UnityEngine
                 Transform p = m_Transform.m_Parent;
                 return (object)p == null || p.m_GameObject.activeInHierarchy;
             }
-        }
-
-        public bool isStatic { get; set; }
-
-        public UnityEngine.SceneManagement.Scene scene
-        {
-            get { return new UnityEngine.SceneManagement.Scene(m_IsAsset ? "" : Engine.ActiveSceneName); }
         }
 
         public void SetActive(bool value)
@@ -103,23 +94,6 @@ namespace UnityEngine
                 if (type.IsInstanceOfType(c) && !c.m_Destroyed)
                     return c;
             return null;
-        }
-
-        public Component GetComponent(string type)
-        {
-            foreach (Component c in m_Components)
-                if (c.GetType().Name == type && !c.m_Destroyed)
-                    return c;
-            return null;
-        }
-
-        public T[] GetComponents<T>()
-        {
-            List<T> list = new List<T>();
-            foreach (Component c in m_Components)
-                if (c is T t && !c.m_Destroyed)
-                    list.Add(t);
-            return list.ToArray();
         }
 
         public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
@@ -161,19 +135,6 @@ namespace UnityEngine
                 child.m_GameObject.CollectInChildren(list, includeInactive);
         }
 
-        public T GetComponentInParent<T>()
-        {
-            for (Transform t = m_Transform; (object)t != null; t = t.m_Parent)
-            {
-                if (!t.m_GameObject.activeInHierarchy)
-                    continue;
-                T c = t.m_GameObject.GetComponent<T>();
-                if (c != null)
-                    return c;
-            }
-            return default(T);
-        }
-
         // Finds an active scene object by name, or by a path "A/B/C" from a root.
         public static GameObject Find(string name)
         {
@@ -198,16 +159,6 @@ namespace UnityEngine
             }
             foreach (GameObject go in Engine.AllInHierarchyOrder())
                 if (go.name == name && go.activeInHierarchy)
-                    return go;
-            return null;
-        }
-
-        public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-
-        public static GameObject FindGameObjectWithTag(string tag)
-        {
-            foreach (GameObject go in Engine.AllInHierarchyOrder())
-                if (go.m_Tag == tag && go.activeInHierarchy)
                     return go;
             return null;
         }

@@ -16,7 +16,6 @@ namespace UnityEngine
     {
         public int fingerId { get; set; }
         public Vector2 position { get; set; }
-        public Vector2 rawPosition { get; set; }
         public Vector2 deltaPosition { get; set; }
         public float deltaTime { get; set; }
         public int tapCount { get; set; }
@@ -34,12 +33,7 @@ namespace UnityEngine
         static readonly HashSet<KeyCode> s_KeysUp = new HashSet<KeyCode>();
 
         public static Touch[] touches { get { return (Touch[])s_Touches.Clone(); } }
-        public static int touchCount { get { return s_Touches.Length; } }
-        public static bool touchSupported { get { return true; } }
-        public static bool multiTouchEnabled { get; set; } = true;
         public static Vector3 mousePosition { get; set; }
-
-        public static Touch GetTouch(int index) { return s_Touches[index]; }
 
         // Host: the touches of the coming frame (they stay until set again).
         public static void SetTouches(params Touch[] touches)

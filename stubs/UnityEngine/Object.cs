@@ -52,13 +52,6 @@ namespace UnityEngine
             Engine.ScheduleDestroy(obj, t);
         }
 
-        public static void DestroyImmediate(Object obj)
-        {
-            if ((object)obj == null)
-                return;
-            Engine.DestroyNow(obj);
-        }
-
         public static void DontDestroyOnLoad(Object target)
         {
             GameObject go = target as GameObject;
@@ -117,10 +110,5 @@ namespace UnityEngine
         {
             return (T)Instantiate((Object)original, position, rotation, parent);
         }
-    }
-
-    public enum HideFlags
-    {
-        None = 0
     }
 }

@@ -1,6 +1,5 @@
 // Stand-in for the Unity engine: Physics.Raycast against enabled colliders taken as boxes, colliders, layers.
 using System;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -41,12 +40,7 @@ namespace UnityEngine
 
         public static int NameToLayer(string layerName)
         {
-            return Array.IndexOf(s_Names, layerName);
-        }
-
-        public static string LayerToName(int layer)
-        {
-            return layer >= 0 && layer < 32 ? s_Names[layer] ?? "" : "";
+            return string.IsNullOrEmpty(layerName) ? -1 : Array.IndexOf(s_Names, layerName);
         }
 
         public static int GetMask(params string[] layerNames)
@@ -72,8 +66,6 @@ namespace UnityEngine
             set { m_Enabled = value; }
         }
 
-        public bool isTrigger;
-
         // The box the ray tests against, in the object's local space.
         internal virtual void LocalBox(out Vector3 center, out Vector3 size)
         {
@@ -94,39 +86,9 @@ namespace UnityEngine
         }
     }
 
-    public class SphereCollider : Collider
-    {
-        public Vector3 center = Vector3.zero;
-        public float radius = 0.5f;
-
-        internal override void LocalBox(out Vector3 c, out Vector3 s)
-        {
-            c = center;
-            s = Vector3.one * radius * 2f;
-        }
-    }
-
-    public class CapsuleCollider : Collider
-    {
-        public Vector3 center = Vector3.zero;
-        public float radius = 0.5f;
-        public float height = 2f;
-
-        internal override void LocalBox(out Vector3 c, out Vector3 s)
-        {
-            c = center;
-            s = new Vector3(radius * 2f, Math.Max(height, radius * 2f), radius * 2f);
-        }
-    }
-
-    public class MeshCollider : Collider
-    {
-    }
-
     public struct RaycastHit
     {
         public Vector3 point { get; set; }
-        public Vector3 normal { get; set; }
         public float distance { get; set; }
         public Collider collider { get; set; }
         public Transform transform { get { return (object)collider != null ? collider.transform : null; } }
@@ -134,18 +96,6 @@ namespace UnityEngine
 
     public static class Physics
     {
-        public const int DefaultRaycastLayers = ~(1 << 2);
-
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo)
-        {
-            return Raycast(ray, out hitInfo, float.PositiveInfinity, DefaultRaycastLayers);
-        }
-
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
-        {
-            return Raycast(ray, out hitInfo, maxDistance, DefaultRaycastLayers);
-        }
-
         // The nearest enabled collider of an active object on a layer in the mask, its box scaled with the object.
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask)
         {
@@ -162,44 +112,34 @@ namespace UnityEngine
                     if ((object)col == null || !col.enabled || col.m_Destroyed)
                         continue;
                     float t;
-                    Vector3 normal;
-                    if (!HitBox(ray, col, out t, out normal) || t > maxDistance || t >= best)
+                    if (!HitBox(ray, col, out t) || t > maxDistance || t >= best)
                         continue;
                     best = t;
                     found = true;
                     hitInfo.distance = t;
                     hitInfo.point = ray.GetPoint(t);
-                    hitInfo.normal = normal;
                     hitInfo.collider = col;
                 }
             }
             return found;
         }
 
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask)
-        {
-            return Raycast(new Ray(origin, direction), out hitInfo, maxDistance, layerMask);
-        }
-
-        static bool HitBox(Ray ray, Collider col, out float hitT, out Vector3 normal)
+        // Slab test in the object's local space; a point at parameter t is the same point in both spaces.
+        static bool HitBox(Ray ray, Collider col, out float hitT)
         {
             hitT = 0f;
-            normal = Vector3.zero;
             Vector3 center, size;
             col.LocalBox(out center, out size);
             Transform tr = col.transform;
-            // The ray in the object's local space; a point at parameter t is the same point in both spaces.
             Vector3 o = tr.InverseTransformPoint(ray.origin);
-            Vector3 p1 = tr.InverseTransformPoint(ray.origin + ray.direction);
-            Vector3 d = p1 - o;
+            Vector3 d = tr.InverseTransformPoint(ray.origin + ray.direction) - o;
             Vector3 min = center - size * 0.5f;
             Vector3 max = center + size * 0.5f;
-            float tMin = 0f, tMax = float.PositiveInfinity;
-            int axisHit = -1;
             float[] oa = { o.x, o.y, o.z };
             float[] da = { d.x, d.y, d.z };
             float[] mina = { min.x, min.y, min.z };
             float[] maxa = { max.x, max.y, max.z };
+            float tMin = 0f, tMax = float.PositiveInfinity;
             for (int i = 0; i < 3; i++)
             {
                 if (Math.Abs(da[i]) < 1e-9f)
@@ -210,35 +150,12 @@ namespace UnityEngine
                 }
                 float t1 = (mina[i] - oa[i]) / da[i];
                 float t2 = (maxa[i] - oa[i]) / da[i];
-                if (t1 > t2)
-                {
-                    float tmp = t1;
-                    t1 = t2;
-                    t2 = tmp;
-                }
-                if (t1 > tMin)
-                {
-                    tMin = t1;
-                    axisHit = i;
-                }
-                tMax = Math.Min(tMax, t2);
+                tMin = Math.Max(tMin, Math.Min(t1, t2));
+                tMax = Math.Min(tMax, Math.Max(t1, t2));
                 if (tMin > tMax)
                     return false;
             }
             hitT = tMin;
-            if (axisHit >= 0)
-            {
-                Vector3 n = Vector3.zero;
-                float s = da[axisHit] > 0f ? -1f : 1f;
-                if (axisHit == 0) n.x = s;
-                else if (axisHit == 1) n.y = s;
-                else n.z = s;
-                normal = tr.TransformDirection(n);
-            }
-            else
-            {
-                normal = -ray.direction;
-            }
             return true;
         }
     }

@@ -23,7 +23,6 @@ namespace UnityEngine
         public Shader shader;
         public Texture mainTexture;
         public Vector2 mainTextureOffset;
-        public Vector2 mainTextureScale = Vector2.one;
 
         public Material(Shader shader)
         {
@@ -37,7 +36,6 @@ namespace UnityEngine
             shader = source.shader;
             mainTexture = source.mainTexture;
             mainTextureOffset = source.mainTextureOffset;
-            mainTextureScale = source.mainTextureScale;
             m_Colors = new Dictionary<string, Color>(source.m_Colors);
         }
 
@@ -123,42 +121,31 @@ namespace UnityEngine
             }
         }
 
-        public Material sharedMaterial
-        {
-            get { return m_Material; }
-            set { m_Material = value; }
-        }
     }
 
     public class MeshRenderer : Renderer
     {
     }
 
-    public class SkinnedMeshRenderer : Renderer
-    {
-    }
-
     public class Projector : Behaviour
     {
         public float orthographicSize = 10f;
-        public bool orthographic;
-        public float fieldOfView = 60f;
-        public float nearClipPlane = 0.1f;
-        public float farClipPlane = 100f;
-        public Material material;
     }
 
     // Keeps its parameters and speed; there is no animation. 'triggers' lists every SetTrigger call, in order.
     public class Animator : Behaviour
     {
         public float speed = 1f;
-        public readonly List<string> triggers = new List<string>();
-        private readonly Dictionary<string, int> m_Integers = new Dictionary<string, int>();
-        private readonly Dictionary<string, float> m_Floats = new Dictionary<string, float>();
-        private readonly Dictionary<string, bool> m_Bools = new Dictionary<string, bool>();
+        public List<string> triggers = new List<string>();
+        private Dictionary<string, int> m_Integers = new Dictionary<string, int>();
 
         public void SetTrigger(string name) { triggers.Add(name); }
-        public void ResetTrigger(string name) { }
+
+        internal override void OnCloned()
+        {
+            triggers = new List<string>(triggers);
+            m_Integers = new Dictionary<string, int>(m_Integers);
+        }
 
         public void SetInteger(string name, int value) { m_Integers[name] = value; }
 
@@ -166,22 +153,6 @@ namespace UnityEngine
         {
             int v;
             return m_Integers.TryGetValue(name, out v) ? v : 0;
-        }
-
-        public void SetFloat(string name, float value) { m_Floats[name] = value; }
-
-        public float GetFloat(string name)
-        {
-            float v;
-            return m_Floats.TryGetValue(name, out v) ? v : 0f;
-        }
-
-        public void SetBool(string name, bool value) { m_Bools[name] = value; }
-
-        public bool GetBool(string name)
-        {
-            bool v;
-            return m_Bools.TryGetValue(name, out v) && v;
         }
     }
 
@@ -219,8 +190,6 @@ namespace UnityEngine
             this.keys = keys ?? new Keyframe[0];
             Array.Sort(this.keys, (a, b) => a.time.CompareTo(b.time));
         }
-
-        public int length { get { return keys.Length; } }
 
         public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
         {

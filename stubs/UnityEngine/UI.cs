@@ -9,10 +9,6 @@ namespace UnityEngine.UI
     public class Graphic : UIBehaviour
     {
         public Color color = Color.white;
-        public bool raycastTarget = true;
-        public Material material;
-
-        public RectTransform rectTransform { get { return transform as RectTransform; } }
     }
 
     public class MaskableGraphic : Graphic
@@ -28,8 +24,6 @@ namespace UnityEngine.UI
             get { return m_Text; }
             set { m_Text = value ?? ""; }
         }
-
-        public int fontSize = 14;
     }
 
     public class Image : MaskableGraphic
@@ -43,21 +37,14 @@ namespace UnityEngine.UI
         }
 
         public Sprite sprite;
-        public Sprite overrideSprite;
         public Type type;
         public float fillAmount = 1f;
-    }
-
-    public class RawImage : MaskableGraphic
-    {
-        public Texture texture;
     }
 
     [RequireComponent(typeof(RectTransform))]
     public class Selectable : UIBehaviour
     {
         public bool interactable = true;
-        public Graphic targetGraphic;
 
         public virtual bool IsInteractable() { return interactable; }
     }
@@ -96,7 +83,13 @@ namespace UnityEngine.UI
             set { Set(value, true); }
         }
 
-        public void SetIsOnWithoutNotify(bool value) { Set(value, false); }
+        internal void SetIsOnWithoutNotify(bool value) { Set(value, false); }
+
+        private void OnEnable()
+        {
+            if ((object)m_Group != null)
+                m_Group.RegisterToggle(this);
+        }
 
         public ToggleGroup group
         {
@@ -146,7 +139,7 @@ namespace UnityEngine.UI
     public class ToggleGroup : UIBehaviour
     {
         public bool allowSwitchOff;
-        private readonly List<Toggle> m_Toggles = new List<Toggle>();
+        private List<Toggle> m_Toggles = new List<Toggle>();
 
         internal void RegisterToggle(Toggle toggle)
         {
@@ -176,106 +169,40 @@ namespace UnityEngine.UI
         {
             return m_Toggles.Exists(t => t && t.isOn);
         }
-
-        public IEnumerable<Toggle> ActiveToggles()
-        {
-            return m_Toggles.FindAll(t => t && t.isOn);
-        }
-
-        public void SetAllTogglesOff()
-        {
-            bool old = allowSwitchOff;
-            allowSwitchOff = true;
-            foreach (Toggle t in m_Toggles.ToArray())
-                t.isOn = false;
-            allowSwitchOff = old;
-        }
     }
 
     public class Slider : Selectable
     {
-        public class SliderEvent : UnityEvent<float>
-        {
-        }
-
-        public SliderEvent onValueChanged = new SliderEvent();
         public float minValue;
         public float maxValue = 1f;
-        public bool wholeNumbers;
         private float m_Value;
 
         public float value
         {
             get { return m_Value; }
-            set
-            {
-                float v = Mathf.Clamp(value, minValue, maxValue);
-                if (wholeNumbers)
-                    v = Mathf.Round(v);
-                if (v == m_Value)
-                    return;
-                m_Value = v;
-                onValueChanged.Invoke(v);
-            }
-        }
-
-        public float normalizedValue
-        {
-            get { return Mathf.Approximately(minValue, maxValue) ? 0f : (m_Value - minValue) / (maxValue - minValue); }
-            set { this.value = minValue + (maxValue - minValue) * value; }
+            set { m_Value = Mathf.Clamp(value, minValue, maxValue); }
         }
     }
 
     public class InputField : Selectable
     {
-        public class OnChangeEvent : UnityEvent<string>
-        {
-        }
-
-        public class SubmitEvent : UnityEvent<string>
-        {
-        }
-
-        public OnChangeEvent onValueChanged = new OnChangeEvent();
-        public SubmitEvent onEndEdit = new SubmitEvent();
-        public Text textComponent;
         private string m_Text = "";
 
         public string text
         {
             get { return m_Text; }
-            set
-            {
-                string v = value ?? "";
-                if (v == m_Text)
-                    return;
-                m_Text = v;
-                if ((object)textComponent != null)
-                    textComponent.text = v;
-                onValueChanged.Invoke(v);
-            }
+            set { m_Text = value ?? ""; }
         }
     }
 
+    // Holds its content; drags move nothing (there is no layout).
     [RequireComponent(typeof(RectTransform))]
     public class ScrollRect : UIBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler
     {
-        public class ScrollRectEvent : UnityEvent<Vector2>
-        {
-        }
-
         public RectTransform content;
-        public bool horizontal = true;
-        public bool vertical = true;
-        public Vector2 normalizedPosition;
-        public ScrollRectEvent onValueChanged = new ScrollRectEvent();
-        private bool m_Dragging;
-
-        public bool dragging { get { return m_Dragging; } }
 
         public virtual void OnBeginDrag(PointerEventData eventData)
         {
-            m_Dragging = IsActive();
         }
 
         public virtual void OnDrag(PointerEventData eventData)
@@ -284,7 +211,6 @@ namespace UnityEngine.UI
 
         public virtual void OnEndDrag(PointerEventData eventData)
         {
-            m_Dragging = false;
         }
     }
 }

@@ -1,0 +1,24 @@
+using System;
+using System.IO;
+using UnityEngine;
+
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Puts the process back to a new start: the stand-in's objects gone, Global.Init allowed to run
+/// again, and PlayerPrefs in a file of the test's own.
+/// </summary>
+public static class Fresh
+{
+    static readonly string s_Prefs = Path.Combine(Path.GetTempPath(), "td-tests-" + Environment.ProcessId, "PlayerPrefs.json");
+
+    /// <summary>A process start; the save survives unless wipeSave.</summary>
+    public static void Process(bool wipeSave)
+    {
+        Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS", s_Prefs);
+        Engine.Reset();
+        Global.random = null;
+        if (wipeSave)
+            PlayerPrefs.DeleteAll();
+    }
+}
