@@ -66,7 +66,7 @@ public static class Program
                     break;
                 case "wait":
                     Need(parts, 2, "wait SECONDS");
-                    Frames(Mathf.Max(1, Mathf.RoundToInt(Num(parts[1]) / FRAME)));
+                    Frames(Math.Max(1, (int)Math.Round(Num(parts[1]) / FRAME)));
                     return true;
                 case "show":
                     Show();
@@ -198,7 +198,6 @@ public static class Program
         int at = line.IndexOf(name, line.IndexOf(' ') + 1, StringComparison.Ordinal) + name.Length;
         string text = line.Substring(at).Trim();
         field.text = text;
-        field.onEndEdit.Invoke(text);
     }
 
     // Press on the object, begin a drag there, move to the screen point (first vertically, then sideways,
@@ -212,9 +211,9 @@ public static class Program
         Vector2 corner = new Vector2(from.x, to.y);
         List<Vector2> path = new List<Vector2>();
         for (int i = 1; i <= MOVE_STEPS; i++)
-            path.Add(Vector2.Lerp(from, corner, (float)i / MOVE_STEPS));
+            path.Add(Lerp(from, corner, (float)i / MOVE_STEPS));
         for (int i = 1; i <= MOVE_STEPS; i++)
-            path.Add(Vector2.Lerp(corner, to, (float)i / MOVE_STEPS));
+            path.Add(Lerp(corner, to, (float)i / MOVE_STEPS));
 
         Input.mousePosition = from;
         Engine.PointerDown(go, from);
@@ -242,6 +241,11 @@ public static class Program
     }
 
     // ---- screen touches (the camera's EasyTouch reads Input.touches) ----
+
+    static Vector2 Lerp(Vector2 a, Vector2 b, float t)
+    {
+        return a + (b - a) * t;
+    }
 
     static UnityEngine.Touch MakeTouch(int finger, Vector2 pos, Vector2 delta, TouchPhase phase)
     {
@@ -298,7 +302,7 @@ public static class Program
             {
                 for (int f = 0; f < n; f++)
                 {
-                    Vector2 p = Vector2.Lerp(from[f], to[f], (float)i / (MOVE_STEPS * 2));
+                    Vector2 p = Lerp(from[f], to[f], (float)i / (MOVE_STEPS * 2));
                     touches[f] = MakeTouch(f, p, p - last[f], TouchPhase.Moved);
                     last[f] = p;
                 }
@@ -320,7 +324,7 @@ public static class Program
     // active, non-empty Text with its path.
     static void Show()
     {
-        Console.WriteLine("scene: " + SceneManager.GetActiveScene().name);
+        Console.WriteLine("scene: " + Engine.ActiveSceneName);
         List<string> windows = new List<string>();
         List<string> texts = new List<string>();
         foreach (GameObject go in ActiveObjects())
@@ -343,9 +347,9 @@ public static class Program
         string n = go.name;
         if (n.EndsWith("Wd") || n.EndsWith("Window") || n.EndsWith("Tips") || n.EndsWith("Page"))
             return true;
-        foreach (MonoBehaviour mb in go.GetComponents<MonoBehaviour>())
+        foreach (MonoBehaviour mb in go.GetComponentsInChildren<MonoBehaviour>(true))
         {
-            if (mb is DataAdapter || mb is SpriteAtlas || mb is EventTriggerListener)
+            if (mb.gameObject != go || mb is DataAdapter || mb is SpriteAtlas || mb is EventTriggerListener)
                 continue;
             if (mb.GetType().Assembly == typeof(DataAdapter).Assembly)
                 return true;

@@ -46,22 +46,21 @@ public static class SceneKit
     public static Button Btn(string name, Transform parent, UnityAction onClick = null, bool active = true)
     {
         GameObject go = Ui(name, parent, active);
-        Image image = go.AddComponent<Image>();
+        go.AddComponent<Image>();
         Button button = go.AddComponent<Button>();
-        button.targetGraphic = image;
         if (onClick != null)
             button.onClick.AddListener(onClick);
         return button;
     }
 
-    // A toggle in group (may be null), starting isOn without sending events; onChange is the inspector-wired handler.
+    // A toggle in group (may be null), starting isOn (set before the group and the listener, so nothing fires);
+    // onChange is the inspector-wired handler.
     public static Toggle Tg(string name, Transform parent, ToggleGroup group, bool isOn, UnityAction<bool> onChange = null, bool active = true)
     {
         GameObject go = Ui(name, parent, active);
-        Image image = go.AddComponent<Image>();
+        go.AddComponent<Image>();
         Toggle toggle = go.AddComponent<Toggle>();
-        toggle.targetGraphic = image;
-        toggle.SetIsOnWithoutNotify(isOn);
+        toggle.isOn = isOn;
         if (group != null)
             toggle.group = group;
         if (onChange != null)
@@ -69,14 +68,11 @@ public static class SceneKit
         return toggle;
     }
 
-    // An input field with its child "Text" as the text component.
     public static InputField Input(string name, Transform parent, bool active = true)
     {
         GameObject go = Ui(name, parent, active);
         go.AddComponent<Image>();
-        InputField field = go.AddComponent<InputField>();
-        field.textComponent = Txt("Text", go.transform);
-        return field;
+        return go.AddComponent<InputField>();
     }
 
     public static Slider Sld(string name, Transform parent, float min = 0f, float max = 1f, bool active = true)
