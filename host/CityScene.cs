@@ -308,7 +308,7 @@ public static class CityScene
     }
 
     // The tip line and the reminder window (MessageMgr; its own SpriteAtlas gives the chapter icon).
-    public static GameObject BuildMessageMgr(Transform parent)
+    static GameObject BuildMessageMgr(Transform parent)
     {
         GameObject mgr = Ui("MessageMgr", parent);
         Add<SpriteAtlas>(mgr);
@@ -327,7 +327,7 @@ public static class CityScene
 
     // The GM console: GMBT opens the menu (CityBT / ExploreBT), each opens its panel and the InputField;
     // every button is inspector-wired to the GM handler of the same name.
-    public static GameObject BuildGM(Transform parent)
+    static GameObject BuildGM(Transform parent)
     {
         GameObject root = Ui("GM", parent);
         Add<DataAdapter>(root);

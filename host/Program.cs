@@ -17,9 +17,7 @@ public static class Program
     public static int Main(string[] args)
     {
         Console.OutputEncoding = Encoding.UTF8;
-        HostContent.Register();
-        SceneManager.LoadScene("City");
-        Frames(SETTLE_FRAMES);
+        Start();
 
         string line;
         while ((line = Console.ReadLine()) != null)
@@ -36,8 +34,16 @@ public static class Program
         return 0;
     }
 
+    // What the player does on launch: the scenes and prefabs registered, "City" loaded. Tests start here too.
+    public static void Start()
+    {
+        HostContent.Register();
+        SceneManager.LoadScene("City");
+        Frames(SETTLE_FRAMES);
+    }
+
     // Runs one command; false after "quit".
-    static bool Run(string line)
+    public static bool Run(string line)
     {
         string[] parts = line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
         string cmd = parts[0].ToLowerInvariant();
@@ -47,6 +53,12 @@ public static class Program
             {
                 case "click":
                     Click(Need(parts, 2, "click NAME"), false);
+                    break;
+                case "press":
+                    Press(Need(parts, 2, "press NAME"));
+                    break;
+                case "release":
+                    Release();
                     break;
                 case "toggle":
                     Click(Need(parts, 2, "toggle NAME"), true);
@@ -113,7 +125,47 @@ public static class Program
     static void Frames(int count)
     {
         for (int i = 0; i < count; i++)
+        {
             Engine.Step(FRAME);
+            EchoMessages();
+        }
+    }
+
+    // ---- tips and reminders go to the output as they appear (MessageMgr's tip line and reminder window) ----
+
+    static GameObject s_MessageMgr;
+    static readonly Dictionary<Text, string> s_Shown = new Dictionary<Text, string>();
+
+    static void EchoMessages()
+    {
+        if (!s_MessageMgr || !s_MessageMgr.activeInHierarchy)
+        {
+            s_MessageMgr = GameObject.Find("MessageMgr");
+            if (!s_MessageMgr)
+                return;
+        }
+        foreach (Text text in s_MessageMgr.GetComponentsInChildren<Text>())
+        {
+            string shown;
+            s_Shown.TryGetValue(text, out shown);
+            if (shown == text.text)
+                continue;
+            s_Shown[text] = text.text;
+            if (text.name == "MessageText" && text.text.Length > 0)
+                Console.WriteLine("tip: " + text.text);
+            else if (text.name == "RemindText")
+                Console.WriteLine("remind: " + TitleOf(text) + text.text);
+        }
+        // A tip that hid (or a reminder that closed) shows again as new when it comes back.
+        foreach (Text text in new List<Text>(s_Shown.Keys))
+            if (!text || !text.gameObject.activeInHierarchy)
+                s_Shown.Remove(text);
+    }
+
+    static string TitleOf(Text remindText)
+    {
+        Transform title = remindText.transform.parent.Find("TitleText");
+        return title != null && title.GetComponent<Text>() != null ? title.GetComponent<Text>().text + ": " : "";
     }
 
     // ---- finding objects ----
@@ -181,6 +233,36 @@ public static class Program
         handled |= Engine.PointerClick(go, pos);
         if (!handled)
             Console.WriteLine("error: " + name + " does not answer a click");
+    }
+
+    static GameObject s_Pressed;
+
+    // Pointer down on the object, held (a later "release" lifts it: skill tooltips, long presses).
+    static void Press(string name)
+    {
+        GameObject go = Find(name);
+        if (go == null)
+            return;
+        Vector2 pos = ScreenPos(go);
+        Input.mousePosition = pos;
+        if (!Engine.PointerDown(go, pos))
+            Console.WriteLine("error: " + name + " does not answer a press");
+        s_Pressed = go;
+    }
+
+    // Pointer up and click on the object last pressed.
+    static void Release()
+    {
+        GameObject go = s_Pressed;
+        s_Pressed = null;
+        if (!go || !go.activeInHierarchy)
+        {
+            Console.WriteLine("error: nothing pressed");
+            return;
+        }
+        Vector2 pos = ScreenPos(go);
+        Engine.PointerUp(go, pos);
+        Engine.PointerClick(go, pos);
     }
 
     static void TypeText(string name, string line)
