@@ -67,8 +67,11 @@ public static class Program
                     TypeText(Need(parts, 2, "type NAME TEXT"), line);
                     break;
                 case "drag":
-                    Need(parts, 4, "drag NAME X Y");
-                    Drag(parts[1], new Vector2(Num(parts[2]), Num(parts[3])));
+                    Need(parts, 4, "drag NAME [X0 Y0] X Y");
+                    if (parts.Length >= 6)
+                        Drag(parts[1], new Vector2(Num(parts[2]), Num(parts[3])), new Vector2(Num(parts[4]), Num(parts[5])));
+                    else
+                        Drag(parts[1], null, new Vector2(Num(parts[2]), Num(parts[3])));
                     break;
                 case "touch":
                     Touch(parts);
@@ -195,12 +198,16 @@ public static class Program
         return path;
     }
 
-    // The first active object named NAME, or whose path ends with NAME when it holds "/" (e.g. "HelpWd/CloseBT").
+    // The first active object named NAME, or whose path ends with NAME when it holds "/" (e.g. "HelpWd/CloseBT");
+    // NAME#N is the N-th of them (1-based), for copies of one template.
     static GameObject Find(string name)
     {
+        int hash = name.LastIndexOf('#');
+        int nth = hash > 0 && int.TryParse(name.Substring(hash + 1), out nth) ? nth : 1;
+        string key = hash > 0 ? name.Substring(0, hash) : name;
         foreach (GameObject go in ActiveObjects())
         {
-            if (name.Contains("/") ? ("/" + PathOf(go)).EndsWith("/" + name, StringComparison.Ordinal) : go.name == name)
+            if ((key.Contains("/") ? ("/" + PathOf(go)).EndsWith("/" + key, StringComparison.Ordinal) : go.name == key) && --nth == 0)
                 return go;
         }
         Console.WriteLine("error: no active object named " + name);
@@ -282,14 +289,14 @@ public static class Program
         field.text = text;
     }
 
-    // Press on the object, begin a drag there, move to the screen point (first vertically, then sideways,
-    // a frame per step), end the drag and release.
-    static void Drag(string name, Vector2 to)
+    // Press on the object (at the screen point start, else at the object), begin a drag there, move to the
+    // screen point (first vertically, then sideways, a frame per step), end the drag and release.
+    static void Drag(string name, Vector2? start, Vector2 to)
     {
         GameObject go = Find(name);
         if (go == null)
             return;
-        Vector2 from = ScreenPos(go);
+        Vector2 from = start ?? ScreenPos(go);
         Vector2 corner = new Vector2(from.x, to.y);
         List<Vector2> path = new List<Vector2>();
         for (int i = 1; i <= MOVE_STEPS; i++)
