@@ -18,6 +18,7 @@ public static class Fresh
         Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS", s_Prefs);
         Engine.Reset();
         Global.random = null;
+        GM.isNoSave = false;
         if (wipeSave)
             PlayerPrefs.DeleteAll();
     }
