@@ -257,7 +257,9 @@ public static class MainScene
         GameObject countBG = Img("CountBG", c, false).gameObject;
         Txt("CountText", countBG.transform);
 
-        BuildTowerInfoWd(t);
+        // The unit info popup lies outside the window (the hammer window opens it in Normal mode, when
+        // this window is hidden); the window's adapter links it.
+        wd.GetComponent<DataAdapter>().links.Add(BuildTowerInfoWd(ui));
         return window;
     }
 
@@ -287,7 +289,7 @@ public static class MainScene
         Btn("SellCancelBT", remind.transform, script.CloseSellRemind);
     }
 
-    static void BuildTowerInfoWd(Transform parent)
+    static GameObject BuildTowerInfoWd(Transform parent)
     {
         GameObject wd = Ui("TowerInfoWd", parent, false);
         TowerInfoWindow script = Add<TowerInfoWindow>(wd);
@@ -328,6 +330,7 @@ public static class MainScene
         Add<DataAdapter>(propertyPage);
         foreach (string name in new[] { "DutyText", "LifeText", "PAText", "PDText", "MAText", "MDText", "ARText", "ASText", "RSText" })
             Txt(name, propertyPage.transform);
+        return wd;
     }
 
     // ---- research ----

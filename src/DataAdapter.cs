@@ -2,13 +2,20 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Finds a window's widgets by name among the descendants of the object it is on, active or not.
+/// Finds a window's widgets by name among the descendants of the object it is on, active or not,
+/// then among the objects wired to it in the inspector.
 /// </summary>
 public class DataAdapter : MonoBehaviour
 {
     /// <summary>
-    /// The descendant with that name at any depth, the shallowest first; null (and an error in the
-    /// log) when there is none.
+    /// Objects outside this one that its window uses (e.g. a popup that must show while the window
+    /// is hidden).
+    /// </summary>
+    public List<GameObject> links = new List<GameObject>();
+
+    /// <summary>
+    /// The descendant with that name at any depth, the shallowest first, else the linked object of
+    /// that name; null (and an error in the log) when there is none.
     /// </summary>
     public GameObject FindGameObject(string name)
     {
@@ -24,6 +31,11 @@ public class DataAdapter : MonoBehaviour
 
                 queue.Enqueue(child);
             }
+        }
+        foreach (GameObject link in links)
+        {
+            if (link != null && link.name == name)
+                return link;
         }
 
         Debug.LogErrorFormat("DataAdapter({0}): no object named {1}.", this.name, name);

@@ -19,6 +19,8 @@ public static class Fresh
         Engine.Reset();
         Global.random = null;
         GM.isNoSave = false;
+        // A run's level and round type start over (GameMgr rolls the first wave before it resets them).
+        GameMgr.ShutDown();
         if (wipeSave)
             PlayerPrefs.DeleteAll();
     }
