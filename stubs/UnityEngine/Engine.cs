@@ -202,6 +202,9 @@ namespace UnityEngine
             s_InFrame = true;
             try
             {
+                // Input is handled in a frame's Update, after the Starts of objects made in the frame before.
+                if (outer)
+                    RunStarts();
                 for (Transform t = (object)target != null ? target.transform : null; (object)t != null; t = t.m_Parent)
                 {
                     List<T> handlers = new List<T>();
