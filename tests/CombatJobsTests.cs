@@ -139,6 +139,8 @@ public class CombatJobsTests
         string log = Play("click Wudi") + FightToEnd();
         Assert.Contains("tip: 战斗胜利！", log);
         Assert.True(monster.isDead);
+        // Each kill is reported: the 14 Grunts complete "Defeat 10 Grunts".
+        Assert.Contains(Global.instance.currChapterEntity.achievementList, a => a.achievementInfo.condition == "KillMonster" && a.isComplete);
         Assert.Equal(2, GameMgr.roundCounts);
         Assert.Equal("2", Text("RoundCountText"));
         Assert.Equal("当前波次:2", Text("CurrRoundText"));

@@ -564,6 +564,8 @@ public class MainJobsTests
         Assert.Equal(12, Icon(GameObject.Find("UIRoot/UI/Windows/SacrificeWd/ResultWd/ResultItem").transform));
         Assert.Equal(new[] { 0, 0, 0 }, Altars());
         Assert.Equal(new[] { 0, 0, 1 }, new[] { Count(1), Count(14), Count(10) });
+        // The offering is reported: two of the three Healing Salves of "Offering".
+        Assert.Equal(2, Global.instance.currChapterEntity.achievementList.Find(a => a.achievementInfo.condition == "Sacrifice").currProgress);
         Do("click GetRewardBT");
         Assert.Equal("奖励已领取至包裹!", Tip());
         Assert.Equal(banners + 1, Count(12));
