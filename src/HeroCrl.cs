@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.AI;
 
@@ -50,19 +51,29 @@ public class HeroCrl : MonoBehaviour
     /// </summary>
     public MonsterCrl GetNearestMonster()
     {
-        MonsterCrl nearest = null;
-        float minDistance = float.MaxValue;
-        for (int i = 0; i < HeroMgr.monsterList.Count; i++)
+        float distance;
+        return GetNearest(HeroMgr.monsterList, out distance);
+    }
+
+    /// <summary>
+    /// The unit of units that is not dead and nearest to this one, or null; distance is how far it
+    /// is (float.MaxValue for none).
+    /// </summary>
+    protected T GetNearest<T>(List<T> units, out float distance) where T : HeroCrl
+    {
+        T nearest = null;
+        distance = float.MaxValue;
+        for (int i = 0; i < units.Count; i++)
         {
-            if (HeroMgr.monsterList[i].isDead)
+            if (units[i].isDead)
             {
                 continue;
             }
-            float distance = Vector3.Distance(transform.position, HeroMgr.monsterList[i].transform.position);
-            if (distance < minDistance)
+            float d = Vector3.Distance(transform.position, units[i].transform.position);
+            if (d < distance)
             {
-                minDistance = distance;
-                nearest = HeroMgr.monsterList[i];
+                distance = d;
+                nearest = units[i];
             }
         }
         return nearest;

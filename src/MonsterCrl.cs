@@ -67,21 +67,8 @@ public class MonsterCrl : HeroCrl
     /// </summary>
     public void FindEnemy()
     {
-        HeroCrl nearest = null;
-        float minDistance = float.MaxValue;
-        for (int i = 0; i < HeroMgr.towerList.Count; i++)
-        {
-            if (HeroMgr.towerList[i].isDead)
-            {
-                continue;
-            }
-            float distance = Vector3.Distance(transform.position, HeroMgr.towerList[i].transform.position);
-            if (distance < minDistance)
-            {
-                minDistance = distance;
-                nearest = HeroMgr.towerList[i];
-            }
-        }
+        float minDistance;
+        HeroCrl nearest = GetNearest(HeroMgr.towerList, out minDistance);
         CommanderCrl commander = HeroMgr.commander;
         if (commander != null && !commander.isDead && commander.gameObject.activeInHierarchy)
         {

@@ -1,11 +1,11 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Fresh;
 
 // Main scene jobs M6 rounds and combat (with the combat units HeroCrl, MonsterCrl and MonsterAI),
 // M7 commander, M15 events, M16 grace, M17 emergencies, M18 camera and M20 unit presentation, played
@@ -14,24 +14,6 @@ using Xunit;
 public class CombatJobsTests
 {
     const float FRAME = 1f / 30f;
-
-    // Plays typed commands as the host program does and returns what it printed (tips, reminders, log).
-    static string Play(params string[] commands)
-    {
-        StringWriter output = new StringWriter();
-        TextWriter console = Console.Out;
-        Console.SetOut(output);
-        try
-        {
-            foreach (string command in commands)
-                Program.Run(command);
-        }
-        finally
-        {
-            Console.SetOut(console);
-        }
-        return output.ToString();
-    }
 
     // A new game departed for chapter 1, 2 or 3 in Easy (2 and 3 unlocked with the City GM), the
     // round-1 blessing's first card taken, the Swordsman researched, 100 gold from the Main GM (its

@@ -24,4 +24,22 @@ public static class Fresh
         if (wipeSave)
             PlayerPrefs.DeleteAll();
     }
+
+    /// <summary>Plays typed commands as the host program does; returns what it printed (tips, reminders, log).</summary>
+    public static string Play(params string[] commands)
+    {
+        StringWriter output = new StringWriter();
+        TextWriter console = Console.Out;
+        Console.SetOut(output);
+        try
+        {
+            foreach (string command in commands)
+                Program.Run(command);
+        }
+        finally
+        {
+            Console.SetOut(console);
+        }
+        return output.ToString();
+    }
 }

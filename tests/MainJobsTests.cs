@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -29,19 +28,7 @@ public class MainJobsTests
     // Typed commands, as the host program runs them; none may miss its object or throw.
     internal static void Do(params string[] commands)
     {
-        TextWriter console = Console.Out;
-        StringWriter output = new StringWriter();
-        Console.SetOut(output);
-        try
-        {
-            foreach (string command in commands)
-                Program.Run(command);
-        }
-        finally
-        {
-            Console.SetOut(console);
-        }
-        Assert.DoesNotContain("error:", output.ToString());
+        Assert.DoesNotContain("error:", Fresh.Play(commands));
         Assert.Empty(Engine.Exceptions);
     }
 
