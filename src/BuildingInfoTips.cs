@@ -98,17 +98,13 @@ public class BuildingInfoTips : MonoBehaviour {
         MineralMgr.ChangeGold(m_SellGold);
         MineralMgr.ChangePop(-BuildingWindow.currBuildingCrl.buildingInfo.pop);
 
-        // The mesh and all its build points drop their reference before the sprite is destroyed,
-        // so no grid cell keeps pointing at the removed building.
-        BuildingWindow.currBuildMesh.buildingCrl = null;
-        for(int i =0;i< BuildingWindow.currBuildMesh.buildPointList.Count;i++) {
-            BuildingWindow.currBuildMesh.buildPointList[i].buildingCrl = null;
-        }
         BuildingWindow.currBuildPoint = null;
         BuildingWindow.currBuildMesh = null;
         BuildingWindow.meshSelector2.SetActive(false);
         BuildingWindow.meshSelector.SetActive(false);
 
+        // Every mesh and build point that holds the unit drops it before the sprite is destroyed,
+        // so no grid cell keeps pointing at the removed building, also after a move.
         BuildMeshMgr.RemoveBuildingCrl(BuildingWindow.currBuildingCrl);
         Destroy(BuildingWindow.currBuildingCrl.sprite.gameObject);
         BuildingWindow.BuildingList.Remove(BuildingWindow.currBuildingCrl);

@@ -230,11 +230,12 @@ public class MainJobsTests
         Assert.Equal("Veteran Swordsman", Text("BuildingSelectWd/BuildingInfoTips/BuildingInfo/Name"));
         Assert.False(Shown("BuildingSelectWd/BuildingInfoTips/UpgradeBT"));
 
-        Do("click BuildingInfoTips/Mask", "drag BuildingInfoTips/Mask 799 741 1101 439");
+        Do("drag BuildingInfoTips/Mask 799 741 1101 439");
         Assert.Null(UnitOn(2, 5));
         Assert.Equal("Veteran Swordsman", UnitOn(5, 2).buildingInfo.name);
 
-        Do("touch 1101 439", "click CancelBT");
+        // Sold right after the move, still selected.
+        Do("click CancelBT");
         Assert.Equal("遣散英灵仅可得到50%消耗（40），确定吗？", Text("BuildingSelectWd/BuildingInfoTips/RemindWd/RemindText"));
         Do("click SellCancelBT");
         Assert.NotNull(UnitOn(5, 2));
