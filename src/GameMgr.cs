@@ -245,6 +245,7 @@ public class GameMgr : MonoBehaviour {
             ChangeGameLevel();
             ChangeRoundType();
             MineralMgr.AddRoundCount();
+            MineralMgr.ChangeGold(GraceEffects.extraGold);
             MineralMgr.ChangeRoundTech();//+金币
             ShowRoundRemind();
 

@@ -177,6 +177,8 @@ public class HeroCrl : MonoBehaviour
     /// Takes rate times CombatMgr.CaculateDamage(attacker, this), doubled on a critical hit of the
     /// attacker and nothing when this unit dodges. Hits that land on a dead unit or outside combat
     /// (delayed hits of a finished round) are ignored. Death is left to the unit's own Update.
+    /// The hit that takes a monster's life to 0 or below raises the attacker's attack by
+    /// GraceEffects.killAttack and heals it by GraceEffects.killHP.
     /// </summary>
     public void TakeDamage(float rate, HeroCrl attacker)
     {
@@ -199,8 +201,19 @@ public class HeroCrl : MonoBehaviour
         {
             ShowFloatText(string.Format("-{0}", (int)damage));
         }
+        float lifeBefore = currLife;
         currLife -= damage;
         lifeBar.RefreshLifeBar();
+        // The hit that kills a monster pays the killer's blessings (Spoils 702, Bloodthirst 703).
+        if (heroType == HeroType.Monster && lifeBefore > 0 && currLife <= 0)
+        {
+            attacker.currAttack_P += GraceEffects.killAttack;
+            // No heal without Bloodthirst, so life above the maximum (GM Wudi) stays.
+            if (GraceEffects.killHP > 0)
+            {
+                attacker.RecoverHp(GraceEffects.killHP);
+            }
+        }
     }
 
     /// <summary>

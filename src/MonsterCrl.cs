@@ -39,7 +39,7 @@ public class MonsterCrl : HeroCrl
         currRunSpeed = heroInfo.combatInfo.runSpeed;
         if (nav != null)
         {
-            nav.speed = currRunSpeed / 100;
+            nav.speed = currRunSpeed / 100 * EquipmentMgr.monsterSpeedDown;
         }
         // Monsters are spawned in combat, so they start searching at once.
         monsterAI.StartTimer();
@@ -83,16 +83,40 @@ public class MonsterCrl : HeroCrl
 
     /// <summary>
     /// Plays the death once the monster has been taken out of the live list (CombatMgr, on
-    /// EventID.MonsterToDie), counts the kill for the KillMonster achievements, and destroys the
-    /// monster when the die animation has played.
+    /// EventID.MonsterToDie), counts the kill for the KillMonster achievements, pays the kill, and
+    /// destroys the monster when the die animation has played.
     /// </summary>
     public void ToDie()
     {
         AchievementMgr.instance.FinishProgress(AchievementCondition.KillMonster, heroInfo.classID);
+        PayKill();
         animCrl.PlayAnim(State.Die);
         lifeBar.HideLifeBar();
         monsterAI.StopTimer();
         Destroy(gameObject, animCrl.GetLength(State.Die));
+    }
+
+    /// <summary>
+    /// The monster's gold, plus the commander's Gold Sense (skill 3) once learned, times the
+    /// Prospecting rate, shown on the monster; its exp times the research and equipment rates goes
+    /// to the commander. Both are truncated: gold 3 with Gold Sense level 1 at rate 1.1 gives 4.
+    /// </summary>
+    void PayKill()
+    {
+        CommanderCrl commander = HeroMgr.commander;
+        float drop = heroInfo.gold;
+        if (commander != null && commander.skillLevel2 > 0)
+        {
+            SkillInfo goldSense = ConfigManager.GetSkill(3);
+            drop += goldSense.rate + goldSense.upRate * (commander.skillLevel2 - 1);
+        }
+        int gold = (int)(drop * TechEffects.dropGoldRate);
+        MineralMgr.ChangeGold(gold);
+        lifeBar.ShowGoldDrop(gold);
+        if (commander != null)
+        {
+            commander.AddExp((int)(heroInfo.exp * TechEffects.expUpRate * EquipmentMgr.expUpRate));
+        }
     }
 
     void Fighting()

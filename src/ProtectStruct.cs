@@ -194,6 +194,8 @@ public class HeroInfo
     public string realName { get; set; }        //真名
     public int[] skillID { get; set; }          //技能ID,最少一个
     public CombatInfo combatInfo { get; set; }  //战斗信息
+    public int gold { get; set; }               //金币
+    public int exp { get; set; }                //经验
 
     public HeroInfo()
     {

@@ -28,6 +28,7 @@ public class CombatJobsTests
     {
         Fresh.Process(wipeSave: true);
         Program.Start();
+        Global.random = new Random(7);
         if (chapter > 1 || difficulty > 1)
             Play("click GMBT", "click CityBT", "type InputField 1,3", "click FinishChapter", "type InputField 2,3", "click FinishChapter",
                 "type InputField " + chapter + ",1", "click FinishChapter", "type InputField " + chapter + ",25", "click GetAchievementPoint",
@@ -54,6 +55,18 @@ public class CombatJobsTests
     static string Win()
     {
         return Play("click CombatBT", "click Wudi") + FightToEnd();
+    }
+
+    // Every monster of the wave takes a killing hit from killer; the round then closes without a
+    // fight, so no roll of the fight comes before the round end's.
+    static void KillWave(HeroCrl killer)
+    {
+        foreach (MonsterCrl monster in HeroMgr.monsterList.ToList())
+        {
+            monster.currLife = 1;
+            monster.TakeDamage(1, killer);
+        }
+        FightToEnd();
     }
 
     static string PathOf(Transform t)
@@ -99,6 +112,7 @@ public class CombatJobsTests
     {
         Enter(1);
         int tech = MineralMgr.tech;
+        int gold = MineralMgr.gold;
         Assert.Equal("本回合研究点数：30", Text("RoundGoldText"));
 
         Play("click CombatBT");
@@ -123,6 +137,9 @@ public class CombatJobsTests
         Assert.True(monster.isDead);
         // Each kill is reported: the 14 Grunts complete "Defeat 10 Grunts".
         Assert.Contains(Global.instance.currChapterEntity.achievementList, a => a.achievementInfo.condition == "KillMonster" && a.isComplete);
+        // Each Grunt pays its 3 gold and 10 exp.
+        Assert.Equal((gold + 14 * 3).ToString(), Text("MineralTips/GoldText"));
+        Assert.Equal(140, HeroMgr.commander.currExp);
         Assert.Equal(2, GameMgr.roundCounts);
         Assert.Equal("2", Text("RoundCountText"));
         Assert.Equal("当前波次:2", Text("CurrRoundText"));
@@ -136,6 +153,42 @@ public class CombatJobsTests
         Assert.Equal(300f, Tower(1).currLife);
         Assert.Equal(600f, HeroMgr.commander.currLife);
         Assert.NotNull(Obj("CombatBT"));
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void M6_KillsPay_ProspectingGoldSenseQuickStudyBlessingsAndSlowingEquipment()
+    {
+        Enter(1);
+        Play("type InputField 702", "click AddGrace", "type InputField 703", "click AddGrace", "type InputField 708", "click AddGrace");
+        TechEffects.ExecuteEffects("IncreaseGoldDrop");
+        TechEffects.ExecuteEffects("ExpGetMore");
+        HeroMgr.commander.AddSkillLevel(3);
+        EquipmentMgr.WearEquipment(new ItemCrl(new ItemInfo { type = "ring", effect = "reduceSpeed", rate = 0.5f }, 1));
+        EquipmentMgr.WearEquipment(new ItemCrl(new ItemInfo { type = "necklace", effect = "increaseExp", rate = 0.5f }, 1));
+        Play("type InputField 3001", "click AddMonster", "click CombatBT", "wait 0.1");
+        MonsterCrl warlord = HeroMgr.monsterList[0];
+        Assert.Equal(1.2f * 0.5f, warlord.nav.speed, 3);
+
+        TowerCrl tower = Tower(1);
+        tower.currLife = 100;
+        float attack = tower.currAttack_P;
+        int gold = MineralMgr.gold;
+        warlord.currLife = 1;
+        warlord.TakeDamage(1, tower);
+        warlord.TakeDamage(1, tower);
+        Play("wait 0.04");
+        // (30 gold + Gold Sense 1) x 1.1, and 150 exp x 1.1 x 1.5; the killing hit alone pays the blessings.
+        Assert.True(warlord.isDead);
+        Assert.Equal(gold + 34, MineralMgr.gold);
+        Assert.Equal("<color=yellow>+ 34</color>", warlord.transform.Find("LifeBar/DeltaPrefab/Text").GetComponent<Text>().text);
+        Assert.Equal(247, HeroMgr.commander.currExp);
+        Assert.Equal(attack + 0.5f, tower.currAttack_P);
+        Assert.Equal(102f, tower.currLife);
+
+        // Windfall pays 1 gold with the round's research income.
+        KillWave(tower);
+        Assert.Equal(gold + 14 * 34 + 1, MineralMgr.gold);
         Assert.Empty(Engine.Exceptions);
     }
 
@@ -391,22 +444,20 @@ public class CombatJobsTests
         Enter(1);
         // As after an elite or boss round: the card roll always passes.
         EventMgr.eventRate = 100;
-        Play("type InputField 4", "click ChangeRound");
-        Win();
+        Play("type InputField 4", "click ChangeRound", "click CombatBT");
+        KillWave(Tower(1));
         List<GameObject> cards = All("SelectEventWd/EventLayout/EventSample(Clone)");
         Assert.Equal(2, cards.Count);
         string title = cards[0].transform.Find("TitleText").GetComponent<Text>().text;
         EventInfo chosen = ConfigManager.ReadDict<int, EventInfo>("EventInfo").Values.First(e => e.name == title);
         string log = Play("click ComfirmBT");
         Assert.Null(Obj("SelectEventWd"));
-        if (chosen.type == "reward")
-            Assert.Contains("tip: 奖励已加入背包！", log);
-        else
-            Assert.Equal(chosen.name, EventMgr.currEvent.name);
+        // The seeded roll offers a reward card first.
+        Assert.Equal("reward", chosen.type);
+        Assert.Contains("tip: 奖励已加入背包！", log);
 
         // A battle: 16 Brutes next, the round count on hold, two of items 1 and 4 after the fight.
-        if (Obj("RewardWd") != null)
-            Play("click RewardWd/ConfirmBT");
+        Play("click RewardWd/ConfirmBT");
         Play("type InputField 401", "click AddEvent");
         Assert.Equal("事件阶段", Text("RoundCountText"));
         Play("click CombatBT");
