@@ -2,9 +2,9 @@ using UnityEngine;
 using Xunit;
 using static MainJobsTests;
 
-// Plain slips 1, 4, 5 and 6 (mended in src), each through its job: MineralMgr.ChangeGold/ChangeTech
-// (recruiting and research, M2/M5), GameMgr.GetFinalResource (the summary, M19),
-// SacrificeWd.ShowItemGridList (the altars, M11), TavernWd.CreatEvent (the tavern's events, M13).
+// Plain slips 1, 4 and 6 (mended in src), each through its job: MineralMgr.ChangeGold/ChangeTech
+// (recruiting and research, M2/M5), GameMgr.GetFinalResource (the summary, M19), TavernWd.CreatEvent
+// (the tavern's events, M13). Slip 5, SacrificeWd.ShowItemGridList, stands in the M11 altar test.
 public class SlipsTests
 {
     [Fact]
@@ -43,21 +43,6 @@ public class SlipsTests
         // Endless always has it: 1.2 times its stone rate over Easy's at the same round.
         double rates = ConfigManager.GetChapterDetail(104).stoneRate / ConfigManager.GetChapterDetail(101).stoneRate;
         Assert.InRange((double)SummaryStone(4, 9) / unfinished, 1.2 * rates - 0.02, 1.2 * rates + 0.02);
-    }
-
-    [Fact]
-    public void Slip5_AltarsShowTwoOfTheFirstItemThenTheSecond()
-    {
-        Enter(3);
-        foreach (string id in new[] { "1", "1", "14" })
-            Gm("AddItem", id);
-        Do("click SacrificeBT", "click Grid1");
-        PutIn(1, 1, 14);
-        Assert.Equal(new[] { 1, 1, 14 }, Altars());
-
-        Do("click Grid3/PutOutBT");
-        Assert.Equal(new[] { 1, 1, 0 }, Altars());
-        Assert.NotEqual(0, Row(ALTAR_BAG, 14));
     }
 
     [Fact]

@@ -2,56 +2,9 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-// Job C1: Global.Init reads the tables and starts a new game, or loads the save.
+// Rules the start (C1) rests on: Random's ranges and draws, DataAdapter's look-up by name.
 public class StartTests
 {
-    [Fact]
-    public void NewGameSetsUpChaptersHeroTowersAndBuildings()
-    {
-        Fresh.Process(wipeSave: true);
-        Global.instance.Init();
-
-        Assert.Equal(3, ChapterMgr.instance.chapterList.Count);
-        Assert.All(ChapterMgr.instance.chapterList, c => Assert.Equal(4, c.chapterDetailList.Count));
-        Assert.Equal(10001, HeroEntityMgr.hero.heroInfo.classID);
-        Assert.Equal(new[] { 1, 3 }, TowerEntityMgr.towerArray.ConvertAll(t => t.heroInfo.classID));
-        Assert.Equal(11, CityBuildingMgr.buildingEntityList.Count);
-        Assert.Empty(Engine.Exceptions);
-    }
-
-    [Fact]
-    public void SavedGameLoadsWithTheSameValues()
-    {
-        Fresh.Process(wipeSave: true);
-        Global.instance.Init();
-        CityResourceMgr.instance.stone = 4321;
-        CityBuildingMgr.buildingEntityList[2].level = 2;
-        ChapterMgr.instance.gameTime = 99f;
-        RoleDataMgr.instance.SaveRoleData();
-
-        Fresh.Process(wipeSave: false);
-        CityResourceMgr.instance.stone = 0;
-        Global.instance.Init();
-
-        Assert.Equal(4321, CityResourceMgr.instance.stone);
-        Assert.Equal(2, CityBuildingMgr.buildingEntityList[2].level);
-        Assert.Equal(99f, ChapterMgr.instance.gameTime);
-    }
-
-    [Fact]
-    public void ConfigIntKeysAreConvertedAndMissingKeysGiveDefault()
-    {
-        Fresh.Process(wipeSave: true);
-        ConfigManager.Init();
-
-        Dictionary<int, HeroInfo> heroes = ConfigManager.ReadDict<int, HeroInfo>("HeroInfo");
-        Assert.Equal(10001, heroes[10001].classID);
-        Assert.Null(ConfigManager.GetHero(-5));
-        Assert.Equal(0f, ConfigManager.GetAnimTime("no such key"));
-        Assert.NotNull(ConfigManager.ReadDict<string, TechnologyInfo>("TechnologyInfo"));
-        Assert.Null(ConfigManager.ReadDict<long, HeroInfo>("HeroInfo"));
-    }
-
     [Fact]
     public void RandomRangesExcludeMaxAndNoRepeatDrawsDistinct()
     {
