@@ -15,12 +15,6 @@ namespace UnityEngine.AI
             set { m_IsStopped = value; }
         }
 
-        // Straight-line distance left to the destination; 0 without one.
-        public float remainingDistance
-        {
-            get { return m_HasPath ? Vector3.Distance(transform.position, m_Destination) : 0f; }
-        }
-
         public bool SetDestination(Vector3 target)
         {
             if (!isActiveAndEnabled)

@@ -13,14 +13,8 @@ namespace UnityEngine
 
     public static class Screen
     {
-        public static int width { get; private set; } = 1920;
-        public static int height { get; private set; } = 1080;
-
-        public static void SetResolution(int width, int height, bool fullscreen)
-        {
-            Screen.width = width;
-            Screen.height = height;
-        }
+        public static int width { get; } = 1920;
+        public static int height { get; } = 1080;
     }
 
     // Saved to $UNITY_PLAYERPREFS, else <AppContext.BaseDirectory>/PlayerPrefs.json, on each change.
@@ -78,12 +72,6 @@ namespace UnityEngine
         }
 
         public static bool HasKey(string key) { return Values.ContainsKey(key); }
-
-        public static void DeleteKey(string key)
-        {
-            if (Values.Remove(key))
-                Save();
-        }
 
         public static void DeleteAll()
         {

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: Debug (log lines to the console, errors and exceptions kept in Engine).
+// Stand-in for the Unity engine: Debug (log lines to the console, exceptions kept in Engine).
 using System;
 
 namespace UnityEngine
@@ -20,14 +20,11 @@ namespace UnityEngine
         {
             string line = type == LogType.Log ? text : type + ": " + text;
             Console.Out.WriteLine(line);
-            if (type == LogType.Error || type == LogType.Exception)
-                Engine.Errors.Add(text);
             Action<LogType, string> h = onLog;
             if (h != null)
                 h(type, text);
         }
 
-        public static void Log(object message) { Write(LogType.Log, Convert.ToString(message)); }
         public static void LogFormat(string format, params object[] args) { Write(LogType.Log, string.Format(format, args)); }
         public static void LogWarning(object message) { Write(LogType.Warning, Convert.ToString(message)); }
         public static void LogError(object message) { Write(LogType.Error, Convert.ToString(message)); }

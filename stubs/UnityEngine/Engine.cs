@@ -38,12 +38,7 @@ namespace UnityEngine
         // Every exception thrown by a script message (or logged with Debug.LogException), for tests.
         public static readonly List<Exception> Exceptions = new List<Exception>();
 
-        // Every Debug.LogError*/LogException line, for tests.
-        public static readonly List<string> Errors = new List<string>();
-
         public static string ActiveSceneName { get; private set; } = "";
-
-        public static bool InFrame { get { return s_InFrame; } }
 
         // Live scene roots (not assets), in creation order.
         public static IEnumerable<GameObject> Roots { get { return s_Roots.ToArray(); } }
@@ -90,7 +85,6 @@ namespace UnityEngine
             {
                 s_InFrame = false;
                 EndOfFrame();
-                Input.EndFrame();
             }
         }
 
@@ -103,7 +97,7 @@ namespace UnityEngine
         }
 
         // For tests: destroys every object (DontDestroyOnLoad ones too), clears the asset cache, invokes,
-        // Time, Input, EventSystem.current and the exception/error lists. Registrations stay.
+        // Time, Input, EventSystem.current and the exception list. Registrations stay.
         public static void Reset()
         {
             s_InFrame = false;
@@ -124,7 +118,6 @@ namespace UnityEngine
             Input.Reset();
             EventSystem.current = null;
             Exceptions.Clear();
-            Errors.Clear();
         }
 
         // ---- pointer dispatch (what the UI's input module would send) ----

@@ -12,8 +12,6 @@ namespace UnityEngine.Events
     {
         internal List<Delegate> m_Listeners = new List<Delegate>();
 
-        public int GetListenerCount() { return m_Listeners.Count; }
-
         public void RemoveAllListeners()
         {
             m_Listeners.Clear();

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: math value types (Vector2, Vector3, Quaternion, Mathf, Color, Ray, Plane, Rect).
+// Stand-in for the Unity engine: math value types (Vector2, Vector3, Quaternion, Mathf, Color, Ray, Plane).
 using System;
 
 namespace UnityEngine
@@ -401,22 +401,6 @@ namespace UnityEngine
             }
             enter = ndot / vdot;
             return enter > 0f;
-        }
-    }
-
-    public struct Rect
-    {
-        public float x;
-        public float y;
-        public float width;
-        public float height;
-
-        public Rect(float x, float y, float width, float height)
-        {
-            this.x = x;
-            this.y = y;
-            this.width = width;
-            this.height = height;
         }
     }
 }

@@ -1,48 +1,27 @@
-// Stand-in for the Unity engine: rendering and animation placeholders (Renderer, Material, Sprite, Texture, Projector, Animator, AnimationCurve).
+// Stand-in for the Unity engine: rendering and animation placeholders (Renderer, Material, Sprite, Projector, Animator, AnimationCurve).
 using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class Shader : Object
-    {
-        public static Shader Find(string name)
-        {
-            Shader s = new Shader();
-            s.name = name;
-            return s;
-        }
-    }
-
     // A blank material: colours by property name (with "_Color" present), and the main texture's offset.
     public class Material : Object
     {
         internal Dictionary<string, Color> m_Colors = new Dictionary<string, Color>();
         internal Renderer m_Owner;
 
-        public Shader shader;
-        public Texture mainTexture;
         public Vector2 mainTextureOffset;
 
-        public Material(Shader shader)
+        internal Material()
         {
-            this.shader = shader;
             m_Colors["_Color"] = Color.white;
         }
 
         public Material(Material source)
         {
             name = source.name;
-            shader = source.shader;
-            mainTexture = source.mainTexture;
             mainTextureOffset = source.mainTextureOffset;
             m_Colors = new Dictionary<string, Color>(source.m_Colors);
-        }
-
-        public Color color
-        {
-            get { return GetColor("_Color"); }
-            set { SetColor("_Color", value); }
         }
 
         public bool HasProperty(string name) { return m_Colors.ContainsKey(name); }
@@ -58,33 +37,8 @@ namespace UnityEngine
         internal override Object CloneAsset() { return new Material(this); }
     }
 
-    public class Texture : Object
-    {
-        public int width;
-        public int height;
-    }
-
-    public class Texture2D : Texture
-    {
-        public Texture2D(int width, int height)
-        {
-            this.width = width;
-            this.height = height;
-        }
-    }
-
     public class Sprite : Object
     {
-        public Texture2D texture { get; private set; }
-        public Rect rect { get; private set; }
-
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
-        {
-            Sprite s = new Sprite();
-            s.texture = texture;
-            s.rect = rect;
-            return s;
-        }
     }
 
     public class Renderer : Component
@@ -107,7 +61,7 @@ namespace UnityEngine
             get
             {
                 if ((object)m_Material == null)
-                    m_Material = new Material((Shader)null);
+                    m_Material = new Material();
                 if (!ReferenceEquals(m_Material.m_Owner, this))
                 {
                     m_Material = new Material(m_Material);
@@ -132,28 +86,21 @@ namespace UnityEngine
         public float orthographicSize = 10f;
     }
 
-    // Keeps its parameters and speed; there is no animation. 'triggers' lists every SetTrigger call, in order.
+    // Keeps its speed; there is no animation. 'triggers' lists every SetTrigger call, in order.
     public class Animator : Behaviour
     {
         public float speed = 1f;
         public List<string> triggers = new List<string>();
-        private Dictionary<string, int> m_Integers = new Dictionary<string, int>();
 
         public void SetTrigger(string name) { triggers.Add(name); }
 
         internal override void OnCloned()
         {
             triggers = new List<string>(triggers);
-            m_Integers = new Dictionary<string, int>(m_Integers);
         }
 
-        public void SetInteger(string name, int value) { m_Integers[name] = value; }
-
-        public int GetInteger(string name)
-        {
-            int v;
-            return m_Integers.TryGetValue(name, out v) ? v : 0;
-        }
+        // Nothing reads the integer parameters back.
+        public void SetInteger(string name, int value) { }
     }
 
     public struct Keyframe
