@@ -125,65 +125,51 @@ namespace UnityEngine
         public static bool PointerDown(GameObject target, Vector2 screenPos)
         {
             s_Pointer = new PointerEventData(EventSystem.current);
-            s_Pointer.pressPosition = screenPos;
             s_LastPointer = screenPos;
-            PointerEventData data = Pointer(target, screenPos);
-            data.pointerPress = target;
+            PointerEventData data = Pointer(screenPos);
             return Dispatch<IPointerDownHandler>(target, h => h.OnPointerDown(data));
         }
 
         public static bool PointerUp(GameObject target, Vector2 screenPos)
         {
-            PointerEventData data = Pointer(target, screenPos);
+            PointerEventData data = Pointer(screenPos);
             return Dispatch<IPointerUpHandler>(target, h => h.OnPointerUp(data));
         }
 
         public static bool PointerClick(GameObject target, Vector2 screenPos)
         {
-            PointerEventData data = Pointer(target, screenPos);
-            data.clickCount = 1;
+            PointerEventData data = Pointer(screenPos);
             return Dispatch<IPointerClickHandler>(target, h => h.OnPointerClick(data));
         }
 
         public static bool BeginDrag(GameObject target, Vector2 screenPos)
         {
-            PointerEventData data = Pointer(target, screenPos);
-            data.dragging = true;
-            data.pointerDrag = target;
+            PointerEventData data = Pointer(screenPos);
             return Dispatch<IBeginDragHandler>(target, h => h.OnBeginDrag(data));
         }
 
         public static bool Drag(GameObject target, Vector2 screenPos)
         {
-            PointerEventData data = Pointer(target, screenPos);
-            data.dragging = true;
+            PointerEventData data = Pointer(screenPos);
             return Dispatch<IDragHandler>(target, h => h.OnDrag(data));
         }
 
         public static bool EndDrag(GameObject target, Vector2 screenPos)
         {
-            PointerEventData data = Pointer(target, screenPos);
-            bool handled = Dispatch<IEndDragHandler>(target, h => h.OnEndDrag(data));
-            data.dragging = false;
-            return handled;
+            PointerEventData data = Pointer(screenPos);
+            return Dispatch<IEndDragHandler>(target, h => h.OnEndDrag(data));
         }
 
-        static PointerEventData Pointer(GameObject target, Vector2 screenPos)
+        static PointerEventData Pointer(Vector2 screenPos)
         {
             if (s_Pointer == null)
             {
                 s_Pointer = new PointerEventData(EventSystem.current);
-                s_Pointer.pressPosition = screenPos;
                 s_LastPointer = screenPos;
             }
             s_Pointer.delta = screenPos - s_LastPointer;
             s_Pointer.position = screenPos;
             s_LastPointer = screenPos;
-            s_Pointer.pointerEnter = target;
-            RaycastResult hit = new RaycastResult();
-            hit.gameObject = target;
-            hit.screenPosition = screenPos;
-            s_Pointer.pointerCurrentRaycast = hit;
             return s_Pointer;
         }
 
@@ -292,11 +278,8 @@ namespace UnityEngine
                 return go.m_Transform;
             }
             foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
-            {
-                foreach (Type t in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
-                    if (t != null && go.GetComponent(t) == null)
-                        AddComponent(go, t);
-            }
+                if (req.m_Type0 != null && go.GetComponent(req.m_Type0) == null)
+                    AddComponent(go, req.m_Type0);
             Component c = (Component)Activator.CreateInstance(type, true);
             c.m_GameObject = go;
             go.m_Components.Add(c);

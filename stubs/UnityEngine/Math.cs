@@ -386,9 +386,6 @@ namespace UnityEngine
             m_Distance = -Vector3.Dot(m_Normal, inPoint);
         }
 
-        public Vector3 normal { get { return m_Normal; } }
-        public float distance { get { return m_Distance; } }
-
         // Sets enter to the distance along the ray to the plane; false when parallel or behind the origin.
         public bool Raycast(Ray ray, out float enter)
         {
