@@ -19,7 +19,7 @@ namespace UnityEngine.AI
         {
             if (!isActiveAndEnabled)
             {
-                Debug.LogError("\"SetDestination\" can only be called on an active agent that has been placed on a NavMesh.");
+                Debug.LogError("SetDestination: the agent is not active and enabled.");
                 return false;
             }
             m_Destination = target;

@@ -413,7 +413,7 @@ namespace UnityEngine
             else if (obj is Transform)
             {
                 obj.m_BeingDestroyed = false;
-                Debug.LogError("Destroying the transform component is not permitted. Destroy the GameObject instead.");
+                Debug.LogError("Destroy: a Transform goes only with its GameObject; destroy the GameObject.");
             }
             else if (obj is Component c)
             {
@@ -506,7 +506,7 @@ namespace UnityEngine
             Action build;
             if (name == null || !s_Scenes.TryGetValue(name, out build))
             {
-                Debug.LogError("Scene '" + name + "' couldn't be loaded because it has not been added to the build settings or the AssetBundle has not been loaded.");
+                Debug.LogError("LoadScene: no scene '" + name + "' is registered.");
                 return;
             }
             foreach (GameObject root in s_Roots.ToArray())
@@ -567,7 +567,7 @@ namespace UnityEngine
         internal static Object Clone(Object original, Transform parent, bool worldStays, bool hasPose, Vector3 pos, Quaternion rot)
         {
             if ((object)original == null || !original.IsAlive)
-                throw new ArgumentException("The Object you want to instantiate is null.");
+                throw new ArgumentException("Instantiate: the original is null or destroyed.");
             GameObject srcGo = original as GameObject;
             if ((object)srcGo == null && original is Component comp)
                 srcGo = comp.m_GameObject;
@@ -832,7 +832,7 @@ namespace UnityEngine
                 MethodInfo m = FindMethod(e.target.GetType(), e.method);
                 if (m == null)
                 {
-                    Debug.LogError("Trying to Invoke method: " + e.target.GetType().Name + "." + e.method + " couldn't be called.");
+                    Debug.LogError("Invoke: " + e.target.GetType().Name + " has no method " + e.method + "() to call.");
                     continue;
                 }
                 try
