@@ -15,17 +15,11 @@ namespace UnityEngine.AI
             set { m_IsStopped = value; }
         }
 
-        // Straight-line distance left to the destination; 0 without one.
-        public float remainingDistance
-        {
-            get { return m_HasPath ? Vector3.Distance(transform.position, m_Destination) : 0f; }
-        }
-
         public bool SetDestination(Vector3 target)
         {
             if (!isActiveAndEnabled)
             {
-                Debug.LogError("\"SetDestination\" can only be called on an active agent that has been placed on a NavMesh.");
+                Debug.LogError("SetDestination: the agent is not active and enabled.");
                 return false;
             }
             m_Destination = target;

@@ -38,12 +38,7 @@ namespace UnityEngine
         // Every exception thrown by a script message (or logged with Debug.LogException), for tests.
         public static readonly List<Exception> Exceptions = new List<Exception>();
 
-        // Every Debug.LogError*/LogException line, for tests.
-        public static readonly List<string> Errors = new List<string>();
-
         public static string ActiveSceneName { get; private set; } = "";
-
-        public static bool InFrame { get { return s_InFrame; } }
 
         // Live scene roots (not assets), in creation order.
         public static IEnumerable<GameObject> Roots { get { return s_Roots.ToArray(); } }
@@ -90,7 +85,6 @@ namespace UnityEngine
             {
                 s_InFrame = false;
                 EndOfFrame();
-                Input.EndFrame();
             }
         }
 
@@ -103,7 +97,7 @@ namespace UnityEngine
         }
 
         // For tests: destroys every object (DontDestroyOnLoad ones too), clears the asset cache, invokes,
-        // Time, Input, EventSystem.current and the exception/error lists. Registrations stay.
+        // Time, Input, EventSystem.current and the exception list. Registrations stay.
         public static void Reset()
         {
             s_InFrame = false;
@@ -124,7 +118,6 @@ namespace UnityEngine
             Input.Reset();
             EventSystem.current = null;
             Exceptions.Clear();
-            Errors.Clear();
         }
 
         // ---- pointer dispatch (what the UI's input module would send) ----
@@ -132,65 +125,51 @@ namespace UnityEngine
         public static bool PointerDown(GameObject target, Vector2 screenPos)
         {
             s_Pointer = new PointerEventData(EventSystem.current);
-            s_Pointer.pressPosition = screenPos;
             s_LastPointer = screenPos;
-            PointerEventData data = Pointer(target, screenPos);
-            data.pointerPress = target;
+            PointerEventData data = Pointer(screenPos);
             return Dispatch<IPointerDownHandler>(target, h => h.OnPointerDown(data));
         }
 
         public static bool PointerUp(GameObject target, Vector2 screenPos)
         {
-            PointerEventData data = Pointer(target, screenPos);
+            PointerEventData data = Pointer(screenPos);
             return Dispatch<IPointerUpHandler>(target, h => h.OnPointerUp(data));
         }
 
         public static bool PointerClick(GameObject target, Vector2 screenPos)
         {
-            PointerEventData data = Pointer(target, screenPos);
-            data.clickCount = 1;
+            PointerEventData data = Pointer(screenPos);
             return Dispatch<IPointerClickHandler>(target, h => h.OnPointerClick(data));
         }
 
         public static bool BeginDrag(GameObject target, Vector2 screenPos)
         {
-            PointerEventData data = Pointer(target, screenPos);
-            data.dragging = true;
-            data.pointerDrag = target;
+            PointerEventData data = Pointer(screenPos);
             return Dispatch<IBeginDragHandler>(target, h => h.OnBeginDrag(data));
         }
 
         public static bool Drag(GameObject target, Vector2 screenPos)
         {
-            PointerEventData data = Pointer(target, screenPos);
-            data.dragging = true;
+            PointerEventData data = Pointer(screenPos);
             return Dispatch<IDragHandler>(target, h => h.OnDrag(data));
         }
 
         public static bool EndDrag(GameObject target, Vector2 screenPos)
         {
-            PointerEventData data = Pointer(target, screenPos);
-            bool handled = Dispatch<IEndDragHandler>(target, h => h.OnEndDrag(data));
-            data.dragging = false;
-            return handled;
+            PointerEventData data = Pointer(screenPos);
+            return Dispatch<IEndDragHandler>(target, h => h.OnEndDrag(data));
         }
 
-        static PointerEventData Pointer(GameObject target, Vector2 screenPos)
+        static PointerEventData Pointer(Vector2 screenPos)
         {
             if (s_Pointer == null)
             {
                 s_Pointer = new PointerEventData(EventSystem.current);
-                s_Pointer.pressPosition = screenPos;
                 s_LastPointer = screenPos;
             }
             s_Pointer.delta = screenPos - s_LastPointer;
             s_Pointer.position = screenPos;
             s_LastPointer = screenPos;
-            s_Pointer.pointerEnter = target;
-            RaycastResult hit = new RaycastResult();
-            hit.gameObject = target;
-            hit.screenPosition = screenPos;
-            s_Pointer.pointerCurrentRaycast = hit;
             return s_Pointer;
         }
 
@@ -299,11 +278,8 @@ namespace UnityEngine
                 return go.m_Transform;
             }
             foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
-            {
-                foreach (Type t in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
-                    if (t != null && go.GetComponent(t) == null)
-                        AddComponent(go, t);
-            }
+                if (req.m_Type0 != null && go.GetComponent(req.m_Type0) == null)
+                    AddComponent(go, req.m_Type0);
             Component c = (Component)Activator.CreateInstance(type, true);
             c.m_GameObject = go;
             go.m_Components.Add(c);
@@ -437,7 +413,7 @@ namespace UnityEngine
             else if (obj is Transform)
             {
                 obj.m_BeingDestroyed = false;
-                Debug.LogError("Destroying the transform component is not permitted. Destroy the GameObject instead.");
+                Debug.LogError("Destroy: a Transform goes only with its GameObject; destroy the GameObject.");
             }
             else if (obj is Component c)
             {
@@ -530,7 +506,7 @@ namespace UnityEngine
             Action build;
             if (name == null || !s_Scenes.TryGetValue(name, out build))
             {
-                Debug.LogError("Scene '" + name + "' couldn't be loaded because it has not been added to the build settings or the AssetBundle has not been loaded.");
+                Debug.LogError("LoadScene: no scene '" + name + "' is registered.");
                 return;
             }
             foreach (GameObject root in s_Roots.ToArray())
@@ -591,7 +567,7 @@ namespace UnityEngine
         internal static Object Clone(Object original, Transform parent, bool worldStays, bool hasPose, Vector3 pos, Quaternion rot)
         {
             if ((object)original == null || !original.IsAlive)
-                throw new ArgumentException("The Object you want to instantiate is null.");
+                throw new ArgumentException("Instantiate: the original is null or destroyed.");
             GameObject srcGo = original as GameObject;
             if ((object)srcGo == null && original is Component comp)
                 srcGo = comp.m_GameObject;
@@ -856,7 +832,7 @@ namespace UnityEngine
                 MethodInfo m = FindMethod(e.target.GetType(), e.method);
                 if (m == null)
                 {
-                    Debug.LogError("Trying to Invoke method: " + e.target.GetType().Name + "." + e.method + " couldn't be called.");
+                    Debug.LogError("Invoke: " + e.target.GetType().Name + " has no method " + e.method + "() to call.");
                     continue;
                 }
                 try

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: math value types (Vector2, Vector3, Quaternion, Mathf, Color, Ray, Plane, Rect).
+// Stand-in for the Unity engine: math value types (Vector2, Vector3, Quaternion, Mathf, Color, Ray, Plane).
 using System;
 
 namespace UnityEngine
@@ -386,9 +386,6 @@ namespace UnityEngine
             m_Distance = -Vector3.Dot(m_Normal, inPoint);
         }
 
-        public Vector3 normal { get { return m_Normal; } }
-        public float distance { get { return m_Distance; } }
-
         // Sets enter to the distance along the ray to the plane; false when parallel or behind the origin.
         public bool Raycast(Ray ray, out float enter)
         {
@@ -401,22 +398,6 @@ namespace UnityEngine
             }
             enter = ndot / vdot;
             return enter > 0f;
-        }
-    }
-
-    public struct Rect
-    {
-        public float x;
-        public float y;
-        public float width;
-        public float height;
-
-        public Rect(float x, float y, float width, float height)
-        {
-            this.x = x;
-            this.y = y;
-            this.width = width;
-            this.height = height;
         }
     }
 }
