@@ -208,20 +208,16 @@ public class HeroCrl : MonoBehaviour
         if (heroType == HeroType.Monster && lifeBefore > 0 && currLife <= 0)
         {
             attacker.currAttack_P += GraceEffects.killAttack;
-            // No heal without Bloodthirst, so life above the maximum (GM Wudi) stays.
-            if (GraceEffects.killHP > 0)
-            {
-                attacker.RecoverHp(GraceEffects.killHP);
-            }
+            attacker.RecoverHp(GraceEffects.killHP);
         }
     }
 
     /// <summary>
-    /// Heals by amount, up to full life.
+    /// Heals by amount, up to full life. Life already above full (GM Wudi) is left as it is.
     /// </summary>
     public void RecoverHp(float amount)
     {
-        if (isDead)
+        if (isDead || currLife >= heroInfo.combatInfo.life)
         {
             return;
         }
