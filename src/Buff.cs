@@ -124,10 +124,10 @@ public class Buff
                 break;
 
             case BuffType.ReduceRunSpeed:
-                // A dead hero or one with no nav agent gets no speed restore, and this return also
-                // skips destroying BuffEffect.
+                // A dead hero or one with no nav agent gets no speed restore; BuffEffect is still
+                // destroyed below.
                 if (m_Owner.isDead || m_Owner.nav == null)
-                    return;
+                    break;
                 m_Owner.nav.speed = m_Owner.nav.speed * 2;
                 break;
             case BuffType.ReduceAttack:

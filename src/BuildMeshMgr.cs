@@ -20,13 +20,13 @@ public class BuildMeshMgr
 		
 		meshList = new List<BuildMesh>();
 		pointList = new List<BuildPoint>();
-		// Meshes are built first so BuildPoint.BindBuildMesh can find them in meshList below.
+		// Meshes are built first so BuildPoint.BindBuildMesh can find them in meshList below; each
+		// mesh binds its points once pointList is filled.
 		GameObject[] obj1 = GameObject.FindGameObjectsWithTag("BuildMesh");
 		for(int i = 0; i < obj1.Length; i++)
 		{
 			BuildMesh buildMesh = new BuildMesh();
 			buildMesh.buildMesh = obj1[i];
-			buildMesh.BindBuildPoint();
 			meshList.Add(buildMesh);
 		}
 
@@ -37,6 +37,10 @@ public class BuildMeshMgr
 			buildPoint.buildPoint = obj2[j];
 			buildPoint.BindBuildMesh();
 			pointList.Add(buildPoint);
+		}
+		for(int i = 0; i < meshList.Count; i++)
+		{
+			meshList[i].BindBuildPoint();
 		}
 	}
 

@@ -252,7 +252,7 @@ public class BuildingWindow : MonoBehaviour
         {
             // The first drag frame picks the direction: a mostly horizontal delta hands the drag
             // to the scroll list, and m_IsHorizontal keeps it there until OnEndDrag clears it.
-            if (Mathf.Abs(eventData.delta.y) < Mathf.Abs(eventData.delta.x))
+            if (m_IsHorizontal || Mathf.Abs(eventData.delta.y) < Mathf.Abs(eventData.delta.x))
             {
                 m_ScrollRect.OnDrag(eventData);
                 m_IsHorizontal = true;
@@ -277,10 +277,9 @@ public class BuildingWindow : MonoBehaviour
                     MessageMgr.SetTip("需完成对应科技研究方可招募英灵！");
                     return;
                 }
-                // The gold check compares the unrounded discounted cost. Display and charge
-                // truncate it instead, so with gold 150 and discount 0.8 the check, label and
-                // charge all use 120.
-                if (MineralMgr.gold < buildingInfo.gold * GraceEffects.buildingDiscount)
+                // The gold check, the label and the charge all truncate the discounted cost, so
+                // with gold 150 and discount 0.85 each uses 127.
+                if (MineralMgr.gold < (int)(buildingInfo.gold * GraceEffects.buildingDiscount))
                 {
                     MessageMgr.SetTip("源石不足！");
                     return;

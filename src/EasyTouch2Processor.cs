@@ -75,7 +75,7 @@ public class EasyTouch2Processor
         // direction gives the twist angle.
         m_Offset = touch0.position - touch1.position;
         m_Pos = (touch0.position + touch1.position) * 0.5f;
-        // On the first call this uses an unset start time; Init then overwrites it.
+        // On the first call this uses an unset start time; Init then sets it and the time to zero.
         m_ActionTime = Time.realtimeSinceStartup - m_StartTime;
 
 		// process the init
@@ -112,6 +112,7 @@ public class EasyTouch2Processor
     {
 		// init timer
         m_StartTime = Time.realtimeSinceStartup;
+        m_ActionTime = 0.0f;
 		// init position
         m_StartPos = (touch0.position + touch1.position) * 0.5f;
         // The old values are seeded with the start values, so the first frame reports zero delta,

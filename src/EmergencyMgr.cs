@@ -453,12 +453,16 @@ public class EmergencyMgr
     }
 
     /// <summary>
-    /// Unlike BuffTimer, this leaves the owners' isInEmergency flags set.
+    /// Like BuffTimer, this clears the owners' isInEmergency flags.
     /// </summary>
     public static void ResetBuff()
     {
         for (int i = m_BuffList.Count - 1; i >= 0; i--)
         {
+            if (m_BuffList[i].Owner != null)
+            {
+                m_BuffList[i].Owner.isInEmergency = false;
+            }
             m_BuffList[i].Dispose();
         }
         m_BuffList.Clear();

@@ -81,15 +81,15 @@ public class EventMgr
         }
         else
         {
+            int rate = eventRate;
             if ((GameMgr.currRoundType == RoundType.Elite) || (GameMgr.currRoundType == RoundType.Boss))
             {
-                // Elite and boss rounds force the roll to pass. Nothing in this class lowers
-                // eventRate again except Init and ShutDown.
-                eventRate = 100;
+                // Elite and boss rounds force this round's roll to pass; eventRate stays as it is.
+                rate = 100;
             }
-            // A roll below eventRate opens the event window. Otherwise a shop or tavern may
+            // A roll below the rate opens the event window. Otherwise a shop or tavern may
             // appear, followed by the emergency checks.
-            if (Global.random.Range(0, 100) < eventRate)
+            if (Global.random.Range(0, 100) < rate)
             {
                 // Every event window offers exactly two choices.
                 AddEvent(2);

@@ -113,12 +113,13 @@ public class GameMgr : MonoBehaviour {
                     MineralMgr.ChangeTotalHP(-reduceHP);
                 } else {
                     // Inside an event, the defeat becomes a trial failure. The branch below then
-                    // shows the message on a later frame.
+                    // shows the message and exits combat on the next frame.
                     EventMgr.isTrialFailed = true;
 
                 }
             }
-            ExitCombat();
+            if (!EventMgr.isTrialFailed)
+                ExitCombat();
         }
         //试炼失败
         else if (EventMgr.isTrialFailed) {

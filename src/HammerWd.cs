@@ -72,6 +72,7 @@ public class HammerWd : MonoBehaviour
         m_UpgradeBTText2.text = m_UpgradeCount2.ToString();
         RefreshRepairProgress();
         RefreshStrengthenProgress();
+        RefreshLevel();
         m_PartText.text = HammerMgr.parts.ToString();
         m_RepairDescText.text = "眼前出现一个凄惨的身影，是一个即将报废的人形机械，通过他微弱的声音得知，可以通过收集秘境中的零件尝试修复他，可能会对冒险带来意想不到的帮助";
         m_StrengthenDescText.text = "虽然勉强修好了蛮锤，但是从他展现的潜力判断，他的身上还有很多可以开发的空间，继续投入零件似乎可以加强他的基础能力";

@@ -416,7 +416,8 @@ public class HeroMgr
     {
         for (int i = 0; i < towerList.Count; i++)
         {
-            HeroInfo info = GetHeroInfo(towerList[i].buildingCrl.buildingInfo.classID);
+            // Reinforcements have no building, so the tower's own ID is read from its base info.
+            HeroInfo info = GetHeroInfo(towerList[i].baseTowerInfo.classID);
             towerList[i].baseTowerInfo = PublicFuction.CopyHeroInfo(info);
             towerList[i].RefreshProp();
         }

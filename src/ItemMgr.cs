@@ -190,14 +190,18 @@ public class ItemMgr
     /// </summary>
     public static void RemoveItem(ItemCrl item)
     {
-        for (int i = 0; i < ItemList.Count; i++)
+        // The count is read once, since reducing the passed entry itself lowers item.count, and the
+        // list is walked backwards, so a removed entry shifts no entry still to be checked.
+        int count = item.count;
+        for (int i = ItemList.Count - 1; i >= 0; i--)
         {
             if (item.itemInfo.classID == ItemList[i].itemInfo.classID)
             {
-                for (int j = 0; j < item.count; j++)
+                ItemCrl entry = ItemList[i];
+                for (int j = 0; j < count; j++)
                 {
-                    if (ItemList[i] == null) continue;
-                    ReduceItem(ItemList[i]);
+                    if (entry.count < 1) break;
+                    ReduceItem(entry);
                 }
             }
         }

@@ -77,6 +77,7 @@ public class ItemWd : MonoBehaviour
             EventTriggerListener.Get(itemPrefab).onDrag.AddListener(OnDrag);
             EventTriggerListener.Get(itemPrefab).onEndDrag.AddListener(OnEndDrag);
             ItemCrl itemCrl = ItemMgr.ItemList[i];
+            EventTriggerListener.Get(m_ScrollRect.gameObject).onPointerDown.RemoveListener(OnClickDown);
             EventTriggerListener.Get(m_ScrollRect.gameObject).onPointerDown.AddListener(OnClickDown);
             EventTriggerListener.Get(itemPrefab).onPointerUp.AddListener((PointerEventData eventData) =>
             {

@@ -25,7 +25,7 @@ public class LoadingRequest : IAsyncRequest
 
     public override float Progress()
     {
-        if (m_Data != null)
+        if (m_Data != null || m_Request == null)
             return 1f;
 
         return m_Request.progress;
@@ -107,7 +107,7 @@ public class LoadingRequest : IAsyncRequest
         if (m_Data != null)
             return true;
 
-        if (m_Request.isDone)
+        if (m_Request != null && m_Request.isDone)
             m_Data = m_Request.asset;
 
         return m_Data != null;

@@ -49,9 +49,7 @@ public class SkillWd : MonoBehaviour
 
         m_AddBTList.Add(addBT);
         nameText.text = info.name;
-        // Columns always start at Lv.0; the text updates only after an upgrade click in this
-        // window.
-        skillLevelText.text = "Lv.0";
+        skillLevelText.text = string.Format("Lv.{0}", HeroMgr.commander.GetSkillLevel(skillID));
         skillIcon.sprite = SkillSprite.GetSprite(info.icon.ToString());
         descText.text = SkillMgr.ShowSkillDesc(skillID);
 

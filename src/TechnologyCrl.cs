@@ -77,9 +77,7 @@ public class TechnologyCrl{
             icon.color = Color.gray;
             iconBG.color = Color.gray;
         } else {
-            // The background turns gray in both branches. Only the text and icon turn white when
-            // the level is available.
-            iconBG.color = Color.gray;
+            iconBG.color = Color.white;
             nameText.color = Color.white;
             levelText.color = Color.white;
             icon.color = Color.white;
