@@ -442,10 +442,11 @@ public class CombatJobsTests
     public void M15_EventCardsAfterARound_BattleEventPaysAfterItsFight()
     {
         Enter(1);
-        // As after an elite or boss round: the card roll always passes.
-        EventMgr.eventRate = 100;
         Play("type InputField 4", "click ChangeRound", "click CombatBT");
+        // After an elite round the card roll always passes, for that round alone.
+        GameMgr.currRoundType = RoundType.Elite;
         KillWave(Tower(1));
+        Assert.Equal(50, EventMgr.eventRate);
         List<GameObject> cards = All("SelectEventWd/EventLayout/EventSample(Clone)");
         Assert.Equal(2, cards.Count);
         string title = cards[0].transform.Find("TitleText").GetComponent<Text>().text;
@@ -595,6 +596,7 @@ public class CombatJobsTests
         // The round closes the emergency: the effects go and the slow is taken back.
         Assert.All(tornados, t => Assert.True(t == null));
         Assert.Equal(2f, tower.nav.speed, 3);
+        Assert.False(tower.isInEmergency);
         Assert.Empty(Engine.Exceptions);
     }
 
@@ -733,7 +735,12 @@ public class CombatJobsTests
     {
         Enter(1);
         Vector3 before = CameraPos();
+        float startTime = -1f;
+        EventSystem.EventCallback onStart = (id, args) => startTime = ((EasyEventArgs)args[0]).ActionTime;
+        EventSystem.SubscribeToEvent(EventID.ET_Touch2Start, onStart);
         TwoFingers(TouchPhase.Began, 1060f);
+        EventSystem.UnsubscribeFromEvent(EventID.ET_Touch2Start, onStart);
+        Assert.Equal(0f, startTime);
         for (float x = 1070f; x <= 1100f; x += 10f)
             TwoFingers(TouchPhase.Moved, x);
         TwoFingers(TouchPhase.Ended, 1100f);
@@ -812,6 +819,9 @@ public class CombatJobsTests
         Play("wait 2");
         Assert.True(reinforcement.isReinforcement);
         Assert.NotNull(reinforcement.enemy);
+        // Stat refreshes (research, the golem) reach the reinforcement too.
+        HeroMgr.ResetTowerProp();
+        Assert.Equal(HeroMgr.GetHeroInfo(reinforcement.heroInfo.classID).combatInfo.life, reinforcement.baseTowerInfo.combatInfo.life);
         Play("click Wudi");
         FightToEnd();
         Assert.Empty(HeroMgr.reinforcementsList);

@@ -204,6 +204,9 @@ public class MainJobsTests
         BuildingCrl golem = UnitOn(1, 1);
         Assert.Equal("Hammer Golem", golem.buildingInfo.name);
         Assert.All(new[] { UnitOn(2, 1), UnitOn(1, 2), UnitOn(2, 2) }, b => Assert.Same(golem, b));
+        // Points and cells are bound both ways.
+        Assert.All(BuildMeshMgr.pointList, p => Assert.All(p.buildMeshList, m => Assert.Contains(p, m.buildPointList)));
+        Assert.Contains(BuildMeshMgr.meshList, m => m.buildPointList.Count > 0);
         Do("drag Building(Clone) 1151 791");
         Assert.Equal("雇佣兵数量不足！", Tip());
 
@@ -587,6 +590,14 @@ public class MainJobsTests
         Do("click SacrificeWd/SacrificeBT");
         Assert.Equal(13, SacrificeMgr.instance.resultItem.itemInfo.classID);
         Assert.Equal(0, Count(13));
+
+        // A stack removed through its own entry goes whole, and the next entry stays.
+        Gm("AddItem", "13");
+        Gm("AddItem", "13");
+        Gm("AddItem", "1");
+        ItemMgr.RemoveItem(ItemMgr.ItemList.Find(i => i.itemInfo.classID == 13));
+        Assert.Equal(0, Count(13));
+        Assert.Equal(1, Count(1));
     }
 
     // A shop or tavern roll as the end of a round makes it from round 11 on (Middle level); the seed
