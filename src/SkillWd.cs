@@ -49,7 +49,9 @@ public class SkillWd : MonoBehaviour
 
         m_AddBTList.Add(addBT);
         nameText.text = info.name;
-        skillLevelText.text = string.Format("Lv.{0}", HeroMgr.commander.GetSkillLevel(skillID));
+        // Columns always start at Lv.0; the text updates only after an upgrade click in this
+        // window.
+        skillLevelText.text = "Lv.0";
         skillIcon.sprite = SkillSprite.GetSprite(info.icon.ToString());
         descText.text = SkillMgr.ShowSkillDesc(skillID);
 
