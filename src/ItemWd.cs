@@ -43,6 +43,8 @@ public class ItemWd : MonoBehaviour
         m_LayOutGroup = m_Adapter.FindGameObject("LayOutGroup").transform;
 
         EventTriggerListener.Get(m_Mask).onPointerUp.AddListener(OnClickMask);
+        // The scroll view persists across rebuilds, so its listener is added once here.
+        EventTriggerListener.Get(m_ScrollRect.gameObject).onPointerDown.AddListener(OnClickDown);
     }
 
     void OnEnable()
@@ -77,8 +79,6 @@ public class ItemWd : MonoBehaviour
             EventTriggerListener.Get(itemPrefab).onDrag.AddListener(OnDrag);
             EventTriggerListener.Get(itemPrefab).onEndDrag.AddListener(OnEndDrag);
             ItemCrl itemCrl = ItemMgr.ItemList[i];
-            EventTriggerListener.Get(m_ScrollRect.gameObject).onPointerDown.RemoveListener(OnClickDown);
-            EventTriggerListener.Get(m_ScrollRect.gameObject).onPointerDown.AddListener(OnClickDown);
             EventTriggerListener.Get(itemPrefab).onPointerUp.AddListener((PointerEventData eventData) =>
             {
                 OnClickItem(eventData, itemCrl, itemPrefab.transform.position);
