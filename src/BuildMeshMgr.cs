@@ -22,19 +22,19 @@ public class BuildMeshMgr
 		pointList = new List<BuildPoint>();
 		// Meshes are built first so BuildPoint.BindBuildMesh can find them in meshList below; each
 		// mesh binds its points once pointList is filled.
-		GameObject[] obj1 = GameObject.FindGameObjectsWithTag("BuildMesh");
-		for(int i = 0; i < obj1.Length; i++)
+		GameObject[] meshObjects = GameObject.FindGameObjectsWithTag("BuildMesh");
+		for(int i = 0; i < meshObjects.Length; i++)
 		{
 			BuildMesh buildMesh = new BuildMesh();
-			buildMesh.buildMesh = obj1[i];
+			buildMesh.buildMesh = meshObjects[i];
 			meshList.Add(buildMesh);
 		}
 
-		GameObject[] obj2 = GameObject.FindGameObjectsWithTag("MeshPoint");
-		for(int j = 0; j < obj2.Length; j++)
+		GameObject[] pointObjects = GameObject.FindGameObjectsWithTag("MeshPoint");
+		for(int j = 0; j < pointObjects.Length; j++)
 		{
 			BuildPoint buildPoint = new BuildPoint();
-			buildPoint.buildPoint = obj2[j];
+			buildPoint.buildPoint = pointObjects[j];
 			buildPoint.BindBuildMesh();
 			pointList.Add(buildPoint);
 		}
@@ -59,8 +59,7 @@ public class BuildMeshMgr
 		Ray ray = Camera.main.ScreenPointToRay(pos);
 		RaycastHit hitInfo;
 		int layer = LayerMask.GetMask("BuildMesh");
-		bool IsPhysicsCollision = Physics.Raycast(ray, out hitInfo, Mathf.Infinity, layer);
-		if(IsPhysicsCollision)
+		if(Physics.Raycast(ray, out hitInfo, Mathf.Infinity, layer))
 		{
 			for(int i = 0; i < meshList.Count; i++)
 			{
@@ -78,8 +77,7 @@ public class BuildMeshMgr
 		Ray ray = Camera.main.ScreenPointToRay(pos);
 		RaycastHit hitInfo;
 		int layer = LayerMask.GetMask("MeshPoint");
-		bool IsPhysicsCollision = Physics.Raycast(ray, out hitInfo, Mathf.Infinity, layer);
-		if(IsPhysicsCollision)
+		if(Physics.Raycast(ray, out hitInfo, Mathf.Infinity, layer))
 		{
 			for(int i = 0; i < pointList.Count; i++)
 			{

@@ -37,10 +37,10 @@ public class CameraCrl
     /// </summary>
     public static void Init()
     {
-        EventSystem.SubscribeToEvent(EventID.ET_Touch, (EventSystem.EventCallback)OnCameraMove);
-        EventSystem.SubscribeToEvent(EventID.ET_Pinch, (EventSystem.EventCallback)OnZoomTo);
-        EventSystem.SubscribeToEvent(EventID.ET_Touch2Start, (EventSystem.EventCallback)OnTouch2Start);
-        EventSystem.SubscribeToEvent(EventID.ET_Touch2End, (EventSystem.EventCallback)OnTouch2End);
+        EventSystem.SubscribeToEvent(EventID.ET_Touch, OnCameraMove);
+        EventSystem.SubscribeToEvent(EventID.ET_Pinch, OnZoomTo);
+        EventSystem.SubscribeToEvent(EventID.ET_Touch2Start, OnTouch2Start);
+        EventSystem.SubscribeToEvent(EventID.ET_Touch2End, OnTouch2End);
         m_Ground = new Plane(Vector3.up, Vector3.zero);
     }
 
@@ -50,10 +50,10 @@ public class CameraCrl
     /// </summary>
     public static void ShutDown()
     {
-        EventSystem.UnsubscribeFromEvent(EventID.ET_Touch, (EventSystem.EventCallback)OnCameraMove);
-        EventSystem.UnsubscribeFromEvent(EventID.ET_Pinch, (EventSystem.EventCallback)OnZoomTo);
-        EventSystem.UnsubscribeFromEvent(EventID.ET_Touch2Start, (EventSystem.EventCallback)OnTouch2Start);
-        EventSystem.UnsubscribeFromEvent(EventID.ET_Touch2End, (EventSystem.EventCallback)OnTouch2End);
+        EventSystem.UnsubscribeFromEvent(EventID.ET_Touch, OnCameraMove);
+        EventSystem.UnsubscribeFromEvent(EventID.ET_Pinch, OnZoomTo);
+        EventSystem.UnsubscribeFromEvent(EventID.ET_Touch2Start, OnTouch2Start);
+        EventSystem.UnsubscribeFromEvent(EventID.ET_Touch2End, OnTouch2End);
     }
     #endregion
 
@@ -143,11 +143,11 @@ public class CameraCrl
     /// Moves the camera along its own forward axis, so zooming in also shifts x and z. The clamp
     /// then keeps all three axes in range.
     /// </summary>
-    private static void ZoomTo(float index)
+    private static void ZoomTo(float pinchDelta)
     {
         // The step scales with the pinch delta and the frame time. For example, a delta of 10 at
         // 0.02 s gives 0.2 world units.
-        Camera.main.transform.Translate(Camera.main.transform.forward * index * Time.deltaTime * ZOOM_SPEED, Space.World);
+        Camera.main.transform.Translate(Camera.main.transform.forward * pinchDelta * Time.deltaTime * ZOOM_SPEED, Space.World);
         Camera.main.transform.position = CorrectPosition(Camera.main.transform.position);
     }
 
@@ -168,16 +168,16 @@ public class CameraCrl
     /// </summary>
     private static Vector3 GetOffset(Vector3 old, Vector3 cur)
     {
-        Vector3 pos;
+        Vector3 oldHit;
         // A ray that misses the ground gives Vector3.zero, which can produce a large offset.
         // MAX_SPEED caps its size.
-        TryGetHitPoint(old, out pos);
-        Vector3 pos2;
-        TryGetHitPoint(cur, out pos2);
+        TryGetHitPoint(old, out oldHit);
+        Vector3 curHit;
+        TryGetHitPoint(cur, out curHit);
 
-        Vector3 temp = pos - pos2;
+        Vector3 delta = oldHit - curHit;
         // y is dropped so a drag only pans and never changes the height.
-        Vector3 offset = new Vector3(temp.x, 0, temp.z);
+        Vector3 offset = new Vector3(delta.x, 0, delta.z);
         if (offset.magnitude > MAX_SPEED)
         {
             offset = offset.normalized * MAX_SPEED;

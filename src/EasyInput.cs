@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Provider of input for EasyGesture
+/// Provider of input for EasyTouch
 /// </summary>
 public abstract class EasyInput
 {

@@ -40,7 +40,7 @@ public class EasyTouch
     public static void Shutdown()
     {
         m_Enabled = false;
-        m_Mask = (LayerMask)0;
+        m_Mask = 0;
         m_Input = null;
         m_Camera = null;
         m_Processors = null;
@@ -80,8 +80,8 @@ public class EasyTouch
         // traverse the update touches, and receive or update all existent processors
         for (int i = 0; i < touches.Length; i++)
         {
-            int tf = touches[i].fingerId;
-            EasyProcessor pr = GetProcessor(m_Processors, tf);
+            int fingerId = touches[i].fingerId;
+            EasyProcessor processor = GetProcessor(m_Processors, fingerId);
 
             // if 
             //     1. no existent processor
@@ -91,20 +91,20 @@ public class EasyTouch
             //     3. this touch is not on UI     
             // create 
             //     new processor for receiving new touch
-            if (pr == null)
+            if (processor == null)
             {
                 // Only a finger that begins off the UI gets a processor; a finger joining
                 // mid-touch, or one starting on UI, is ignored for its whole life.
                 if (touches[i].phase != TouchPhase.Began) continue;
                 if (IsScreenPositionOverUI(touches[i].position)) continue;
 
-                pr = new EasyProcessor(tf);
-                m_Processors.Add(pr);
+                processor = new EasyProcessor(fingerId);
+                m_Processors.Add(processor);
             }
 
-            if (pr.Process(touches[i]))
+            if (processor.Process(touches[i]))
             {
-                m_Processors.Remove(pr);
+                m_Processors.Remove(processor);
             }
 
         }

@@ -175,12 +175,12 @@ public class EasyTouch2Processor
     */
     private void ProcessTwist()
     {
-        float oldAngle = Vector2.Angle(m_OldOffset, m_Offset);
-        if (m_Twisting || Mathf.Abs(oldAngle) > MIN_TWIST_ANGLE)
+        float deltaAngle = Vector2.Angle(m_OldOffset, m_Offset);
+        if (m_Twisting || Mathf.Abs(deltaAngle) > MIN_TWIST_ANGLE)
         {
             // Vector2.Angle is unsigned, from 0 to 180, so this only skips frames with no
             // rotation.
-            if (oldAngle != 0)
+            if (deltaAngle != 0)
             {
                 FireEvent(EasyTouchEventType.ET_TWIST);
             }
@@ -212,10 +212,10 @@ public class EasyTouch2Processor
 
         m_EventArgs.DeltaPinch = (m_Offset.magnitude - m_OldOffset.magnitude);
 
-        float delt = Vector2.Angle(m_OldOffset, m_Offset);
+        float angle = Vector2.Angle(m_OldOffset, m_Offset);
         // The z sign of the cross product gives the direction: positive is counter-clockwise. For
         // example, going from (1,0) to (0,1) gives +90.
-        m_EventArgs.DeltaAngle = (delt * Mathf.Sign(Vector3.Cross(m_OldOffset, m_Offset).z));
+        m_EventArgs.DeltaAngle = (angle * Mathf.Sign(Vector3.Cross(m_OldOffset, m_Offset).z));
 
         EasyTouch.Send(msg, m_EventArgs);
     }

@@ -27,8 +27,8 @@ public class RandomRotationEffect : MonoBehaviour {
     void Random()
     {
         // Integer Range excludes 180, and each turn adds to the current rotation.
-        int lRandom = UnityEngine.Random.Range(-180, 180);
+        int angle = UnityEngine.Random.Range(-180, 180);
         m_LeftTime = m_Internal;
-        m_Transform.Rotate(m_Axis, lRandom);
+        m_Transform.Rotate(m_Axis, angle);
     }
 }

@@ -81,8 +81,8 @@ public class Timer
     /// <summary>
     /// 每帧刷新定时器
     /// </summary>
-    /// <param name="time"></param>
-    public static void Update(float time)
+    /// <param name="deltaTime"></param>
+    public static void Update(float deltaTime)
     {
         if (s_TimerObs == null)
             return;
@@ -93,7 +93,7 @@ public class Timer
             if (timer.IsSuspend)
                 continue;
 
-            timer.Time -= time;
+            timer.Time -= deltaTime;
             // A long frame can fire a timer several times: Time 0.3, duration 0.5 and a 1.2 s
             // frame give -0.9, then -0.4, then 0.1, so two callbacks. A repeating timer needs a
             // duration above 0, or this loop never ends.
@@ -188,10 +188,10 @@ public class Timer
         // Swap-remove: the last timer takes this slot, so list order is not kept. When a timer
         // stops itself inside Update, the timer moved into its slot is not ticked until the next
         // frame.
-        int maxTickId = s_TimerObs.Count;
-        s_TimerObs[maxTickId - 1].Index = index;
-        s_TimerObs[index] = s_TimerObs[maxTickId - 1];
-        s_TimerObs.RemoveAt(maxTickId - 1);
+        int timerCount = s_TimerObs.Count;
+        s_TimerObs[timerCount - 1].Index = index;
+        s_TimerObs[index] = s_TimerObs[timerCount - 1];
+        s_TimerObs.RemoveAt(timerCount - 1);
         timer.IsDispossed = true;
     }
 
