@@ -191,10 +191,10 @@ public class BuildingInfoTips : MonoBehaviour {
             // height.
             if (BuildingWindow.currBuildingCrl.buildingInfo.space == 4) {
                 if (BuildingWindow.IsBuildingInPoint(BuildingWindow.currBuildingCrl.sprite.transform.position) != null) {
-                    List<BuildingCrl> b = BuildingWindow.IsBuildingInPoint(BuildingWindow.currBuildingCrl.sprite.transform.position);
+                    List<BuildingCrl> buildingsAtPoint = BuildingWindow.IsBuildingInPoint(BuildingWindow.currBuildingCrl.sprite.transform.position);
                     bool isOverlapping = false;
-                    for(int i=0;i< b.Count; i++) {
-                        if(b[i] != BuildingWindow.currBuildingCrl) {
+                    for(int i=0;i< buildingsAtPoint.Count; i++) {
+                        if(buildingsAtPoint[i] != BuildingWindow.currBuildingCrl) {
                             isOverlapping = true;
                         }
                     }

@@ -395,20 +395,20 @@ public class BuildingWindow : MonoBehaviour
     /// </summary>
     private void AddBuilding(Vector3 position, BuildingInfo buildingInfo, GameObject buildingSprite)
     {
-        BuildingCrl 建筑 = new BuildingCrl(position, buildingInfo, buildingSprite);
+        BuildingCrl buildingCrl = new BuildingCrl(position, buildingInfo, buildingSprite);
 
-        BuildingList.Add(建筑);
+        BuildingList.Add(buildingCrl);
 
         if (buildingInfo.space == 4)
         {
-            currBuildPoint.AddBuildingCrl(建筑);
-            建筑.buildPoint = currBuildPoint;
+            currBuildPoint.AddBuildingCrl(buildingCrl);
+            buildingCrl.buildPoint = currBuildPoint;
             currBuildPoint = null;
         }
         else
         {
-            currBuildMesh.buildingCrl = 建筑;
-            建筑.buildMesh = currBuildMesh;
+            currBuildMesh.buildingCrl = buildingCrl;
+            buildingCrl.buildMesh = currBuildMesh;
             currBuildMesh = null;
         }
     }

@@ -237,10 +237,10 @@ public class CityExploreWd : MonoBehaviour
     /// Builds the mode list for one chapter. It also stores the chapter in Global so the
     /// achievement and depart panels can read it later.
     /// </summary>
-    void OpenExploreWd(int chapterID)
+    void OpenExploreWd(int chapterIndex)
     {
         m_ExploreWd.SetActive(true);
-        var chapterEntity = ChapterMgr.instance.chapterList[chapterID];
+        var chapterEntity = ChapterMgr.instance.chapterList[chapterIndex];
         var detailArr = chapterEntity.chapterDetailList;
 
         // Only four entry buttons exist, so a chapter is expected to have exactly four
@@ -261,13 +261,13 @@ public class CityExploreWd : MonoBehaviour
             // previous chapter's third mode (index 2), which must be cleared to unlock this one.
             if (chapterEntity.chapterInfo.classID > 1 && i == 0 && detailArr[i].isLock)
             {
-                var temp = ChapterMgr.instance.chapterList[chapterID - 1];
+                var prevChapter = ChapterMgr.instance.chapterList[chapterIndex - 1];
 
                 #region 显示未解锁文本
                 m_LockBG.SetActive(true);
                 m_LockText.text = string.Format("通过<color=yellow>{0}{1}模式</color>后解锁",
-                    temp.chapterInfo.name,
-                    temp.chapterDetailList[2].chapterDetailInfo.name);
+                    prevChapter.chapterInfo.name,
+                    prevChapter.chapterDetailList[2].chapterDetailInfo.name);
 
                 #region 搞个展示UI
                 string txtStr;
@@ -401,11 +401,11 @@ public class CityExploreWd : MonoBehaviour
     }
     /// <summary>
     /// The list order here, the reward IDs 1 to 5 passed below, and the index into rewardList must
-    /// all stay aligned. Reward ID n is rewardList[n - 1] and obj[n - 1].
+    /// all stay aligned. Reward ID n is rewardList[n - 1] and rewardBTList[n - 1].
     /// </summary>
     void RefreshRewardBT()
     {
-        var obj = new List<GameObject>()
+        var rewardBTList = new List<GameObject>()
         {
             m_CrystalReward,
             m_StrengthReward,
@@ -427,17 +427,17 @@ public class CityExploreWd : MonoBehaviour
         EventTriggerListener.Get(m_MagicReward).onPointerUp.AddListener((eventdata) => { OnClickRewardBT(eventdata, 4); });
         EventTriggerListener.Get(m_QuestionReward).onPointerUp.AddListener((eventdata) => { OnClickRewardBT(eventdata, 5); });
 
-        for (var i = 0; i < obj.Count; i++)
+        for (var i = 0; i < rewardBTList.Count; i++)
         {
             // A claimed reward is faded to an alpha of 50/255 but stays clickable. The click
             // handler refuses a repeat claim.
             if (Global.instance.currChapterEntity.rewardList[i])
             {
-                obj[i].transform.Find("Icon").GetComponent<Image>().color = new Color(1f, 1f, 1f, 50f / 255);
+                rewardBTList[i].transform.Find("Icon").GetComponent<Image>().color = new Color(1f, 1f, 1f, 50f / 255);
             }
             else
             {
-                obj[i].transform.Find("Icon").GetComponent<Image>().color = Color.white;
+                rewardBTList[i].transform.Find("Icon").GetComponent<Image>().color = Color.white;
             }
         }
     }
@@ -514,9 +514,9 @@ public class CityExploreWd : MonoBehaviour
     {
         CloseAchievementWd();
     }
-    void OnClickThemeBT(PointerEventData eventData, int chapterID)
+    void OnClickThemeBT(PointerEventData eventData, int chapterIndex)
     {
-        OpenExploreWd(chapterID);
+        OpenExploreWd(chapterIndex);
     }
     void OnClickExploreEnterBT(PointerEventData eventData, ChapterDetailEntity chapterDetailEntity)
     {
@@ -582,7 +582,6 @@ public class CityExploreWd : MonoBehaviour
     }
     void RefreshVitalityText()
     {
-        // The maximum shown is a fixed 120 and is not read from CityResourceMgr.
-        m_VitalityText.text = string.Format("{0}/{1}", CityResourceMgr.instance.vitality, 120);
+        m_VitalityText.text = string.Format("{0}/{1}", CityResourceMgr.instance.vitality, CityResourceMgr.max_vitality);
     }
 }

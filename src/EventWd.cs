@@ -101,16 +101,16 @@ public class EventWd : MonoBehaviour
     private void CreateEvent(EventInfo eventInfo)
     {
         // Each card is a clone of the hidden sample, so it has to be activated after cloning.
-        GameObject m_EventObj = Instantiate(m_EventSample, m_EventLayout);
-        m_EventObj.SetActive(true);
-        DataAdapter m_EventAdapter = m_EventObj.GetComponent<DataAdapter>();
-        Transform m_EventItemLayout = m_EventAdapter.FindGameObject("LayOutGroup").transform;
-        Text eventDesc = m_EventAdapter.FindComponent<Text>("EventDesc");
-        Text titleText = m_EventAdapter.FindComponent<Text>("TitleText");
-        GameObject confirmBT = m_EventAdapter.FindGameObject("ComfirmBT");
-        GameObject itemObj = m_EventAdapter.FindGameObject("Item");
-        Text typeText = m_EventAdapter.FindComponent<Text>("TypeText");
-        Text dropDesc = m_EventAdapter.FindComponent<Text>("DropDesc");
+        GameObject eventObj = Instantiate(m_EventSample, m_EventLayout);
+        eventObj.SetActive(true);
+        DataAdapter eventAdapter = eventObj.GetComponent<DataAdapter>();
+        Transform itemLayout = eventAdapter.FindGameObject("LayOutGroup").transform;
+        Text eventDesc = eventAdapter.FindComponent<Text>("EventDesc");
+        Text titleText = eventAdapter.FindComponent<Text>("TitleText");
+        GameObject confirmBT = eventAdapter.FindGameObject("ComfirmBT");
+        GameObject itemObj = eventAdapter.FindGameObject("Item");
+        Text typeText = eventAdapter.FindComponent<Text>("TypeText");
+        Text dropDesc = eventAdapter.FindComponent<Text>("DropDesc");
 
         titleText.text = eventInfo.name;
         typeText.text = ShowEventType(eventInfo.type);
@@ -119,17 +119,17 @@ public class EventWd : MonoBehaviour
         if (eventInfo.type == "reward")
         {
             eventDesc.gameObject.SetActive(false);
-            m_EventItemLayout.gameObject.SetActive(true);
+            itemLayout.gameObject.SetActive(true);
             dropDesc.gameObject.SetActive(false);
             for (int i = 0; i < eventInfo.reward.Length; i++)
             {
-                CreateItem(eventInfo.reward[i], itemObj, m_EventItemLayout);
+                CreateItem(eventInfo.reward[i], itemObj, itemLayout);
             }
         }
         else
         {
             eventDesc.gameObject.SetActive(true);
-            m_EventItemLayout.gameObject.SetActive(false);
+            itemLayout.gameObject.SetActive(false);
             dropDesc.gameObject.SetActive(true);
             eventDesc.text = eventInfo.desc;
             dropDesc.text = eventInfo.dropDesc;
@@ -144,34 +144,34 @@ public class EventWd : MonoBehaviour
 
     private void CreateGrace(EventInfo eventInfo)
     {
-        GameObject m_EventObj = Instantiate(m_GraceSample, m_GraceLayout);
-        m_EventObj.SetActive(true);
-        DataAdapter m_EventAdapter = m_EventObj.GetComponent<DataAdapter>();
-        Transform m_EventItemLayout = m_EventAdapter.FindGameObject("LayOutGroup").transform;
+        GameObject eventObj = Instantiate(m_GraceSample, m_GraceLayout);
+        eventObj.SetActive(true);
+        DataAdapter eventAdapter = eventObj.GetComponent<DataAdapter>();
+        Transform itemLayout = eventAdapter.FindGameObject("LayOutGroup").transform;
         // The blessing card reuses its "EventDesc" text as the description field.
-        Text dropDesc = m_EventAdapter.FindComponent<Text>("EventDesc");
-        Text titleText = m_EventAdapter.FindComponent<Text>("TitleText");
-        GameObject confirmBT = m_EventAdapter.FindGameObject("ComfirmBT");
-        GameObject itemObj = m_EventAdapter.FindGameObject("Item");
+        Text eventDesc = eventAdapter.FindComponent<Text>("EventDesc");
+        Text titleText = eventAdapter.FindComponent<Text>("TitleText");
+        GameObject confirmBT = eventAdapter.FindGameObject("ComfirmBT");
+        GameObject itemObj = eventAdapter.FindGameObject("Item");
 
         titleText.text = eventInfo.name;
         // Only "itemGrace" blessings list items; all other blessings show their description in
         // green.
         if (eventInfo.type == "itemGrace")
         {
-            dropDesc.gameObject.SetActive(false);
-            m_EventItemLayout.gameObject.SetActive(true);
+            eventDesc.gameObject.SetActive(false);
+            itemLayout.gameObject.SetActive(true);
             for (int i = 0; i < eventInfo.reward.Length; i++)
             {
-                CreateItem(eventInfo.reward[i], itemObj, m_EventItemLayout);
+                CreateItem(eventInfo.reward[i], itemObj, itemLayout);
             }
         }
         else
         {
-            dropDesc.gameObject.SetActive(true);
-            m_EventItemLayout.gameObject.SetActive(false);
-            dropDesc.text = eventInfo.desc;
-            dropDesc.color = Color.green;
+            eventDesc.gameObject.SetActive(true);
+            itemLayout.gameObject.SetActive(false);
+            eventDesc.text = eventInfo.desc;
+            eventDesc.color = Color.green;
         }
 
         EventTriggerListener.Get(confirmBT).onPointerUp.AddListener((PointerEventData eventData) =>
@@ -209,17 +209,17 @@ public class EventWd : MonoBehaviour
         ItemCrl item = new ItemCrl(itemInfo, 1);
         GameObject go = Instantiate(itemSample, parent);
         go.SetActive(true);
-        DataAdapter m_Adapter = go.GetComponent<DataAdapter>();
-        Image m_Icon = m_Adapter.FindComponent<Image>("Icon");
-        Image m_Frame = m_Adapter.FindComponent<Image>("Frame");
-        Text m_CountText = m_Adapter.FindComponent<Text>("CountText");
+        DataAdapter adapter = go.GetComponent<DataAdapter>();
+        Image icon = adapter.FindComponent<Image>("Icon");
+        Image frame = adapter.FindComponent<Image>("Frame");
+        Text countText = adapter.FindComponent<Text>("CountText");
         // Icon sprite names are the icon id padded with zeros to six digits, e.g. 42 becomes
         // "000042".
-        m_Icon.sprite = UIMgr.ItemSprite.GetSprite(item.itemInfo.icon.ToString().PadLeft(6, '0'));
+        icon.sprite = UIMgr.ItemSprite.GetSprite(item.itemInfo.icon.ToString().PadLeft(6, '0'));
         // Enum.Parse throws if the quality string does not match an ItemQuality name.
         ItemQuality qulity = (ItemQuality)Enum.Parse(typeof(ItemQuality), item.itemInfo.quality);
-        m_Frame.color = ItemWd.GetQualityColor(qulity);
-        m_CountText.text = item.count.ToString();
+        frame.color = ItemWd.GetQualityColor(qulity);
+        countText.text = item.count.ToString();
 
         // Item details stay visible only while the pointer is held down; releasing it hides them.
         EventTriggerListener.Get(go).onPointerDown.AddListener((PointerEventData eventData) =>

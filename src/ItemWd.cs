@@ -58,9 +58,9 @@ public class ItemWd : MonoBehaviour
         for (int i = 0; i < ItemMgr.ItemList.Count; i++)
         {
             if (ItemMgr.ItemList[i].isWearing && ItemMgr.ItemList[i].count == 1) continue;
-            GameObject itemPrefab = Instantiate(m_Item, m_LayOutGroup);
-            itemPrefab.SetActive(true);
-            var adapter = itemPrefab.GetComponent<DataAdapter>();
+            GameObject goItem = Instantiate(m_Item, m_LayOutGroup);
+            goItem.SetActive(true);
+            var adapter = goItem.GetComponent<DataAdapter>();
             Image itemIcon = adapter.FindComponent<Image>("Icon");
             Image frame = adapter.FindComponent<Image>("Frame");
             Text countText = adapter.FindComponent<Text>("CountText");
@@ -75,13 +75,13 @@ public class ItemWd : MonoBehaviour
             {
                 countText.text = ItemMgr.ItemList[i].count.ToString();
             }
-            EventTriggerListener.Get(itemPrefab).onBeginDrag.AddListener(OnBeginDrag);
-            EventTriggerListener.Get(itemPrefab).onDrag.AddListener(OnDrag);
-            EventTriggerListener.Get(itemPrefab).onEndDrag.AddListener(OnEndDrag);
+            EventTriggerListener.Get(goItem).onBeginDrag.AddListener(OnBeginDrag);
+            EventTriggerListener.Get(goItem).onDrag.AddListener(OnDrag);
+            EventTriggerListener.Get(goItem).onEndDrag.AddListener(OnEndDrag);
             ItemCrl itemCrl = ItemMgr.ItemList[i];
-            EventTriggerListener.Get(itemPrefab).onPointerUp.AddListener((PointerEventData eventData) =>
+            EventTriggerListener.Get(goItem).onPointerUp.AddListener((PointerEventData eventData) =>
             {
-                OnClickItem(eventData, itemCrl, itemPrefab.transform.position);
+                OnClickItem(eventData, itemCrl, goItem.transform.position);
             });
         }
     }

@@ -45,8 +45,7 @@ public class MessageMgr : MonoBehaviour
         m_TipObjs = new GameObject[MAX_COUNT];
         for (int i = 0; i < m_TipObjs.Length; i++)
         {
-            GameObject tipObj = Instantiate(m_TipPrefab, m_TipParent, false);
-            m_TipObjs[i] = tipObj;
+            m_TipObjs[i] = Instantiate(m_TipPrefab, m_TipParent, false);
         }
     }
 
@@ -73,8 +72,7 @@ public class MessageMgr : MonoBehaviour
             else
             {
                 tipObj.SetActive(true);
-                Transform text = tipObj.transform.Find("MessageText");
-                text.GetComponent<Text>().text = m_Contents[i];
+                tipObj.transform.Find("MessageText").GetComponent<Text>().text = m_Contents[i];
             }
         }
         if (m_TimerObj != null)

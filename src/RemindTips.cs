@@ -233,17 +233,17 @@ public class RemindTips : MonoBehaviour
     /// </summary>
     public static void ChangeBTColor()
     {
-        Image m_BG= m_MonsterInfoBT.transform.Find("BG").GetComponent<Image>();
-        Image m_IconImg = m_MonsterInfoBT.transform.Find("Icon").GetComponent<Image>();
+        Image bgImage= m_MonsterInfoBT.transform.Find("BG").GetComponent<Image>();
+        Image iconImage = m_MonsterInfoBT.transform.Find("Icon").GetComponent<Image>();
         if (EmergencyMgr.currEmergency == EmergencyType.None)
         {
-            m_BG.color = Color.white;
-            m_IconImg.color = Color.white;
+            bgImage.color = Color.white;
+            iconImage.color = Color.white;
         }
         else
         {
-            m_BG.color = Color.red;
-            m_IconImg.color = Color.red;
+            bgImage.color = Color.red;
+            iconImage.color = Color.red;
         }
     }
 
@@ -312,16 +312,16 @@ public class RemindTips : MonoBehaviour
     }
 
     /// <summary>
-    /// The parameter shadows the field of the same name. The callers always pass the field in.
+    /// The callers always pass m_LevelWd in.
     /// </summary>
-    private void OnClickMask(PointerEventData eventData, GameObject m_LevelWd)
+    private void OnClickMask(PointerEventData eventData, GameObject levelWd)
     {
-        m_LevelWd.SetActive(false);
+        levelWd.SetActive(false);
     }
 
-    private void OnClickIcon(PointerEventData eventData, GameObject m_LevelWd)
+    private void OnClickIcon(PointerEventData eventData, GameObject levelWd)
     {
-        m_LevelWd.SetActive(true);
+        levelWd.SetActive(true);
     }
 
 }

@@ -26,10 +26,10 @@ public class RewardWd : MonoBehaviour
 
     void OnEnable()
     {
-        CreateEquipments(EventMgr.RewardList);
+        CreateItems(EventMgr.RewardList);
     }
 
-    void CreateEquipments(List<ItemCrl> itemList)
+    void CreateItems(List<ItemCrl> itemList)
     {
         // Old rows are removed first so that reopening the window does not duplicate entries.
         PublicFuction.DeleteChildrens(m_LayOutGroup);
@@ -41,18 +41,18 @@ public class RewardWd : MonoBehaviour
             item.SetActive(true);
     
             DataAdapter uIAdapter = item.GetComponent<DataAdapter>();
-            Image m_Icon = uIAdapter.FindComponent<Image>("Icon");
-            Image m_Frame = uIAdapter.FindComponent<Image>("Frame");
-            Text m_Count = uIAdapter.FindComponent<Text>("CountText");
+            Image icon = uIAdapter.FindComponent<Image>("Icon");
+            Image frame = uIAdapter.FindComponent<Image>("Frame");
+            Text countText = uIAdapter.FindComponent<Text>("CountText");
 
-            ItemCrl equipCrl = itemList[i];
+            ItemCrl itemCrl = itemList[i];
             // Sprite names are the icon id padded with zeros to six characters. For example, 42
             // becomes "000042".
-            m_Icon.sprite = UIMgr.ItemSprite.GetSprite(equipCrl.itemInfo.icon.ToString().PadLeft(6, '0'));
+            icon.sprite = UIMgr.ItemSprite.GetSprite(itemCrl.itemInfo.icon.ToString().PadLeft(6, '0'));
             // Enum.Parse throws if quality is not an ItemQuality name.
-            ItemQuality itemQuality = (ItemQuality)Enum.Parse(typeof(ItemQuality), equipCrl.itemInfo.quality);
-            m_Frame.color = ItemWd.GetQualityColor(itemQuality);
-            m_Count.text = equipCrl.count.ToString();
+            ItemQuality itemQuality = (ItemQuality)Enum.Parse(typeof(ItemQuality), itemCrl.itemInfo.quality);
+            frame.color = ItemWd.GetQualityColor(itemQuality);
+            countText.text = itemCrl.count.ToString();
 
             // Each row captures the drag events, so the scroll view would not scroll when a drag
             // starts on a row. The drags are forwarded to the ScrollRect to keep it scrollable.
@@ -63,7 +63,7 @@ public class RewardWd : MonoBehaviour
             EventTriggerListener.Get(item).onPointerDown.AddListener(
                 (eventData) =>
                 {
-                    OnClickEquipDown(eventData,equipCrl);
+                    OnClickEquipDown(eventData,itemCrl);
                 }
                 );
 

@@ -101,16 +101,16 @@ public class SacrificeWd : MonoBehaviour
             item.SetActive(true);
 
             DataAdapter uIAdapter = item.GetComponent<DataAdapter>();
-            Image m_Icon = uIAdapter.FindComponent<Image>("Icon");
-            Image m_Frame = uIAdapter.FindComponent<Image>("Frame");
-            Text m_Count = uIAdapter.FindComponent<Text>("CountText");
+            Image icon = uIAdapter.FindComponent<Image>("Icon");
+            Image frame = uIAdapter.FindComponent<Image>("Frame");
+            Text countText = uIAdapter.FindComponent<Text>("CountText");
             GameObject putIn = uIAdapter.FindGameObject("PutInBT");
 
             ItemCrl itemCrl = itemList[i];
-            m_Icon.sprite = UIMgr.ItemSprite.GetSprite(itemCrl.itemInfo.icon.ToString().PadLeft(6, '0'));
+            icon.sprite = UIMgr.ItemSprite.GetSprite(itemCrl.itemInfo.icon.ToString().PadLeft(6, '0'));
             ItemQuality itemQuality = (ItemQuality)Enum.Parse(typeof(ItemQuality), itemCrl.itemInfo.quality);
-            m_Frame.color = ItemWd.GetQualityColor(itemQuality);
-            m_Count.text = itemCrl.count.ToString();
+            frame.color = ItemWd.GetQualityColor(itemQuality);
+            countText.text = itemCrl.count.ToString();
 
             // Each row's put-in button captures the item of its own iteration, because itemCrl is
             // declared inside the loop.
@@ -262,13 +262,13 @@ public class SacrificeWd : MonoBehaviour
         ItemCrl itemCrl = SacrificeMgr.instance.resultItem;
 
         DataAdapter uIAdapter = m_ResultItem.GetComponent<DataAdapter>();
-        Image m_Icon = uIAdapter.FindComponent<Image>("Icon");
-        Image m_Frame = uIAdapter.FindComponent<Image>("Frame");
-        Text m_Count = uIAdapter.FindComponent<Text>("CountText");
-        m_Icon.sprite = UIMgr.ItemSprite.GetSprite(itemCrl.itemInfo.icon.ToString().PadLeft(6, '0'));
+        Image icon = uIAdapter.FindComponent<Image>("Icon");
+        Image frame = uIAdapter.FindComponent<Image>("Frame");
+        Text countText = uIAdapter.FindComponent<Text>("CountText");
+        icon.sprite = UIMgr.ItemSprite.GetSprite(itemCrl.itemInfo.icon.ToString().PadLeft(6, '0'));
         ItemQuality itemQuality = (ItemQuality)Enum.Parse(typeof(ItemQuality), itemCrl.itemInfo.quality);
-        m_Frame.color = ItemWd.GetQualityColor(itemQuality);
-        m_Count.text = itemCrl.count.ToString();
+        frame.color = ItemWd.GetQualityColor(itemQuality);
+        countText.text = itemCrl.count.ToString();
 
         // The result widgets persist between offerings, so their old listeners are removed before
         // new ones are added.

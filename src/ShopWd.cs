@@ -57,7 +57,7 @@ public class ShopWd : MonoBehaviour
         {
             // m_Item is a hidden template row; each copy is activated and filled in, the template
             // itself stays inactive.
-            GameObject go = Instantiate(m_Item, m_LayOutGroup) as GameObject;
+            GameObject go = Instantiate(m_Item, m_LayOutGroup);
             go.SetActive(true);
             DataAdapter adapter = go.GetComponent<DataAdapter>();
 
@@ -70,32 +70,32 @@ public class ShopWd : MonoBehaviour
             GameObject goldIcon = adapter.FindGameObject("GoldIcon");
             GameObject techIcon = adapter.FindGameObject("TechIcon");
 
-            ItemCrl equipCrl = itemList[i];
+            ItemCrl itemCrl = itemList[i];
             // Sprite names are icon IDs left-padded with zeros to six digits, e.g. icon 1203 looks
             // up "001203".
-            icon.sprite = UIMgr.ItemSprite.GetSprite(equipCrl.itemInfo.icon.ToString().PadLeft(6, '0'));
+            icon.sprite = UIMgr.ItemSprite.GetSprite(itemCrl.itemInfo.icon.ToString().PadLeft(6, '0'));
             // quality must be the exact name of an ItemQuality member; Enum.Parse throws on any
             // other text and stops building the remaining rows.
-            ItemQuality quality = (ItemQuality)System.Enum.Parse(typeof(ItemQuality), equipCrl.itemInfo.quality);
+            ItemQuality quality = (ItemQuality)System.Enum.Parse(typeof(ItemQuality), itemCrl.itemInfo.quality);
             frame.color = ItemWd.GetQualityColor(quality);
             // Tech items are priced in research points, so the gold icon is swapped for the tech
             // icon. A fresh copy starts from the template's state, so the else case needs no
             // reset.
-            if (equipCrl.itemInfo.isTech)
+            if (itemCrl.itemInfo.isTech)
             {
                 goldIcon.SetActive(false);
                 techIcon.SetActive(true);
             }
-            count.text = equipCrl.count.ToString();
+            count.text = itemCrl.count.ToString();
             // Shown price is price times shopDiscount without rounding, e.g. 150 * 0.9 displays
             // 135; BuyItems checks the same product.
-            goldText.text = string.Format("{0}", equipCrl.itemInfo.price * TechEffects.shopDiscount);
-            // equipCrl, soldout and buyBT are declared inside the loop, so each lambda captures
+            goldText.text = string.Format("{0}", itemCrl.itemInfo.price * TechEffects.shopDiscount);
+            // itemCrl, soldout and buyBT are declared inside the loop, so each lambda captures
             // its own row's values.
             EventTriggerListener.Get(buyBT).onPointerUp.AddListener(
-                (PointerEventData eventData) => { OnClickBuyBT(eventData, equipCrl, soldout, buyBT); });
+                (PointerEventData eventData) => { OnClickBuyBT(eventData, itemCrl, soldout, buyBT); });
             EventTriggerListener.Get(go).onPointerDown.AddListener(
-                (PointerEventData eventData) => { OnClickEquipDown(eventData, equipCrl); });
+                (PointerEventData eventData) => { OnClickEquipDown(eventData, itemCrl); });
             EventTriggerListener.Get(go).onPointerUp.AddListener(
                 (PointerEventData eventData) => { OnClickEquipUp(eventData); });
         }
@@ -170,22 +170,22 @@ public class ShopWd : MonoBehaviour
         ChapterInfo currChapter = Global.instance.currChapterEntity.chapterInfo;
         for (int i = 0; i < count; i++)
         {
-            int equipmentID = 0;
+            int techItemID = 0;
             switch (GameMgr.currGameLevel)
             {
                 case GameLevel.Low:
-                    equipmentID = currChapter.techItem_low[Global.random.Range(0, currChapter.techItem_low.Length)];
+                    techItemID = currChapter.techItem_low[Global.random.Range(0, currChapter.techItem_low.Length)];
                     break;
                 case GameLevel.Middle:
-                    equipmentID = currChapter.techItem_middle[Global.random.Range(0, currChapter.techItem_middle.Length)];
+                    techItemID = currChapter.techItem_middle[Global.random.Range(0, currChapter.techItem_middle.Length)];
                     break;
                 case GameLevel.High:
-                    equipmentID = currChapter.techItem_high[Global.random.Range(0, currChapter.techItem_high.Length)];
+                    techItemID = currChapter.techItem_high[Global.random.Range(0, currChapter.techItem_high.Length)];
                     break;
             }
-            ItemInfo equipInfo = ConfigManager.GetItem(equipmentID);
-            ItemCrl equipCrl = new ItemCrl(equipInfo, 1);
-            shopList.Add(equipCrl);
+            ItemInfo techItemInfo = ConfigManager.GetItem(techItemID);
+            ItemCrl techItemCrl = new ItemCrl(techItemInfo, 1);
+            shopList.Add(techItemCrl);
         }
     }
 

@@ -64,7 +64,7 @@ public class TavernWd : MonoBehaviour
 
     private void OnCreateTavern(EventID eventType, params object[] cookies)
     {
-        GetShopItems();
+        GetTavernItems();
         CreateItems(mercenaryList);
         // A new roll removes the lock that a confirmed event puts up, so only one event can be
         // confirmed per roll.
@@ -105,7 +105,7 @@ public class TavernWd : MonoBehaviour
         PublicFuction.DeleteChildrens(m_LayOutGroup);
         for (int i = 0; i < itemList.Count; i++)
         {
-            GameObject go = Instantiate(m_Item, m_LayOutGroup) as GameObject;
+            GameObject go = Instantiate(m_Item, m_LayOutGroup);
             go.SetActive(true);
             DataAdapter adapter = go.GetComponent<DataAdapter>();
 
@@ -116,17 +116,17 @@ public class TavernWd : MonoBehaviour
             Text goldText = adapter.FindComponent<Text>("GoldText");
             GameObject soldout = adapter.FindGameObject("Soldout");
 
-            ItemCrl equipCrl = itemList[i];
-            icon.sprite = UIMgr.ItemSprite.GetSprite(equipCrl.itemInfo.icon.ToString().PadLeft(6, '0'));
-            ItemQuality quality = (ItemQuality)System.Enum.Parse(typeof(ItemQuality), equipCrl.itemInfo.quality);
+            ItemCrl itemCrl = itemList[i];
+            icon.sprite = UIMgr.ItemSprite.GetSprite(itemCrl.itemInfo.icon.ToString().PadLeft(6, '0'));
+            ItemQuality quality = (ItemQuality)System.Enum.Parse(typeof(ItemQuality), itemCrl.itemInfo.quality);
             frame.color = ItemWd.GetQualityColor(quality);
-            count.text = equipCrl.count.ToString();
+            count.text = itemCrl.count.ToString();
             // Shown price is price times tavernDiscount, not shopDiscount.
-            goldText.text = string.Format("{0}", equipCrl.itemInfo.price * TechEffects.tavernDiscount);
+            goldText.text = string.Format("{0}", itemCrl.itemInfo.price * TechEffects.tavernDiscount);
             EventTriggerListener.Get(buyBT).onPointerUp.AddListener(
-                (PointerEventData eventData) => { OnClickBuyBT(eventData, equipCrl, soldout, buyBT); });
+                (PointerEventData eventData) => { OnClickBuyBT(eventData, itemCrl, soldout, buyBT); });
             EventTriggerListener.Get(go).onPointerDown.AddListener(
-                (PointerEventData eventData) => { OnClickEquipDown(eventData, equipCrl); });
+                (PointerEventData eventData) => { OnClickEquipDown(eventData, itemCrl); });
             EventTriggerListener.Get(go).onPointerUp.AddListener(
                 (PointerEventData eventData) => { OnClickEquipUp(eventData); });
         }
@@ -135,7 +135,7 @@ public class TavernWd : MonoBehaviour
     /// <summary>
     /// 从配置中随机取物品放入商店物品列表中
     /// </summary>
-    private void GetShopItems()
+    private void GetTavernItems()
     {
         // Always three entries; an empty pool for the current level makes the index call out of
         // range.
@@ -146,20 +146,20 @@ public class TavernWd : MonoBehaviour
 
         for (int i = 0; i < mercenaryCount; i++)
         {
-            int index = 0;
+            int itemID = 0;
             switch (GameMgr.currGameLevel)
             {
                 case GameLevel.Low:
-                    index = currChapter.tavern_low[Global.random.Range(0, currChapter.tavern_low.Length)];
+                    itemID = currChapter.tavern_low[Global.random.Range(0, currChapter.tavern_low.Length)];
                     break;
                 case GameLevel.Middle:
-                    index = currChapter.tavern_middle[Global.random.Range(0, currChapter.tavern_middle.Length)];
+                    itemID = currChapter.tavern_middle[Global.random.Range(0, currChapter.tavern_middle.Length)];
                     break;
                 case GameLevel.High:
-                    index = currChapter.tavern_high[Global.random.Range(0, currChapter.tavern_high.Length)];
+                    itemID = currChapter.tavern_high[Global.random.Range(0, currChapter.tavern_high.Length)];
                     break;
             }
-            ItemInfo itemInfo = ConfigManager.GetItem(index);
+            ItemInfo itemInfo = ConfigManager.GetItem(itemID);
             ItemCrl itemCrl = new ItemCrl(itemInfo, 1);
             mercenaryList.Add(itemCrl);
         }
@@ -233,9 +233,7 @@ public class TavernWd : MonoBehaviour
                 adventurePool = currChapter.adventure_high;
                 break;
         }
-        EventInfo eventInfo = ConfigManager.GetEvent(GetRandomInt(adventurePool));
-
-        return eventInfo;
+        return ConfigManager.GetEvent(GetRandomInt(adventurePool));
     }
 
     private EventInfo GetBattle()
@@ -254,9 +252,7 @@ public class TavernWd : MonoBehaviour
                 battlePool = currChapter.battle_high;
                 break;
         }
-        EventInfo eventInfo = ConfigManager.GetEvent(GetRandomInt(battlePool));
-
-        return eventInfo;
+        return ConfigManager.GetEvent(GetRandomInt(battlePool));
     }
 
     private EventInfo GetTrial()
@@ -275,9 +271,7 @@ public class TavernWd : MonoBehaviour
                 trialPool = currChapter.trial_high;
                 break;
         }
-        EventInfo eventInfo = ConfigManager.GetEvent(GetRandomInt(trialPool));
-
-        return eventInfo;
+        return ConfigManager.GetEvent(GetRandomInt(trialPool));
     }
 
     private void OnClickButton1(PointerEventData eventData)

@@ -182,9 +182,7 @@ public class TechnologyWindow : MonoBehaviour
                 maxX = child.transform.localPosition.x;
             }
         }
-        float x = 0;
-        x = maxX + 90;
-        page.sizeDelta = new Vector2(x, page.sizeDelta.y);
+        page.sizeDelta = new Vector2(maxX + 90, page.sizeDelta.y);
     }
 
     public static void ChangeTechNameColor()
@@ -379,18 +377,15 @@ public class TechnologyWindow : MonoBehaviour
     {
         if (m_EconomyToggle.isOn)
         {
-            string name = "经济研究";
-            SetDepartUI(m_EcoInfo, name);
+            SetDepartUI(m_EcoInfo, "经济研究");
         }
         else if (m_CombatToggle.isOn)
         {
-            string name = "英灵研究";
-            SetDepartUI(m_SodierInfo, name);
+            SetDepartUI(m_SodierInfo, "英灵研究");
         }
         else
         {
-            string name = "主将研究";
-            SetDepartUI(m_HeroInfo, name);
+            SetDepartUI(m_HeroInfo, "主将研究");
         }
     }
 

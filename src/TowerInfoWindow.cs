@@ -67,19 +67,19 @@ public class TowerInfoWindow : MonoBehaviour
 
     void InitTowerInfoWd()
     {
-        DataAdapter m_DataAdapter = m_TowerInfoWd.GetComponent<DataAdapter>();
-        m_Mask = m_DataAdapter.FindGameObject("Mask");
-        m_NameText = m_DataAdapter.FindComponent<Text>("NameText");
-        m_LevelText = m_DataAdapter.FindComponent<Text>("LevelText");
-        m_UpIcon = m_DataAdapter.FindComponent<Image>("UpIcon");
-        m_UpInfo = m_DataAdapter.FindGameObject("UpInfo");
-        m_FinalText = m_DataAdapter.FindGameObject("FinalText");
-        m_CheckBT = m_DataAdapter.FindGameObject("CheckBT");
-        m_BackBT = m_DataAdapter.FindGameObject("BackBT");
-        m_CloseBT = m_DataAdapter.FindGameObject("CloseBT");
-        m_InfoPage = m_DataAdapter.FindGameObject("InfoPage");
-        m_PropertyPage = m_DataAdapter.FindGameObject("PropertyPage");
-        m_InfoToggle = m_DataAdapter.FindComponent<Toggle>("InfoToggle");
+        DataAdapter dataAdapter = m_TowerInfoWd.GetComponent<DataAdapter>();
+        m_Mask = dataAdapter.FindGameObject("Mask");
+        m_NameText = dataAdapter.FindComponent<Text>("NameText");
+        m_LevelText = dataAdapter.FindComponent<Text>("LevelText");
+        m_UpIcon = dataAdapter.FindComponent<Image>("UpIcon");
+        m_UpInfo = dataAdapter.FindGameObject("UpInfo");
+        m_FinalText = dataAdapter.FindGameObject("FinalText");
+        m_CheckBT = dataAdapter.FindGameObject("CheckBT");
+        m_BackBT = dataAdapter.FindGameObject("BackBT");
+        m_CloseBT = dataAdapter.FindGameObject("CloseBT");
+        m_InfoPage = dataAdapter.FindGameObject("InfoPage");
+        m_PropertyPage = dataAdapter.FindGameObject("PropertyPage");
+        m_InfoToggle = dataAdapter.FindComponent<Toggle>("InfoToggle");
 
         EventTriggerListener.Get(m_Mask).onPointerUp.AddListener(OnClickMask);
         EventTriggerListener.Get(m_CloseBT).onPointerUp.AddListener(OnClickMask);
@@ -87,34 +87,34 @@ public class TowerInfoWindow : MonoBehaviour
 
     void InitInfoPage()
     {
-        DataAdapter m_DataAdapter = m_InfoPage.GetComponent<DataAdapter>();
-        m_Icon = m_DataAdapter.FindComponent<Image>("Icon");
-        m_DescText = m_DataAdapter.FindComponent<Text>("DescText");
-        m_Skill1 = m_DataAdapter.FindGameObject("Skill1");
-        m_Skill2 = m_DataAdapter.FindGameObject("Skill2");
-        m_NoskillText = m_DataAdapter.FindGameObject("NoskillText");
-        m_SkillWd = m_DataAdapter.FindGameObject("SkillWd");
-        m_SkillTitleText = m_DataAdapter.FindComponent<Text>("SkillTitleText");
-        m_SkillDescText = m_DataAdapter.FindComponent<Text>("SkillDescText");
-        m_RealNameText = m_DataAdapter.FindComponent<Text>("RealNameText");
-        m_CostText = m_DataAdapter.FindComponent<Text>("CostText");
-        m_SpaceText = m_DataAdapter.FindComponent<Text>("SpaceText");
-        m_PopText = m_DataAdapter.FindComponent<Text>("PopText");
-        m_EnergyText = m_DataAdapter.FindComponent<Text>("EnergyText");
+        DataAdapter dataAdapter = m_InfoPage.GetComponent<DataAdapter>();
+        m_Icon = dataAdapter.FindComponent<Image>("Icon");
+        m_DescText = dataAdapter.FindComponent<Text>("DescText");
+        m_Skill1 = dataAdapter.FindGameObject("Skill1");
+        m_Skill2 = dataAdapter.FindGameObject("Skill2");
+        m_NoskillText = dataAdapter.FindGameObject("NoskillText");
+        m_SkillWd = dataAdapter.FindGameObject("SkillWd");
+        m_SkillTitleText = dataAdapter.FindComponent<Text>("SkillTitleText");
+        m_SkillDescText = dataAdapter.FindComponent<Text>("SkillDescText");
+        m_RealNameText = dataAdapter.FindComponent<Text>("RealNameText");
+        m_CostText = dataAdapter.FindComponent<Text>("CostText");
+        m_SpaceText = dataAdapter.FindComponent<Text>("SpaceText");
+        m_PopText = dataAdapter.FindComponent<Text>("PopText");
+        m_EnergyText = dataAdapter.FindComponent<Text>("EnergyText");
     }
 
     void InitPropertyPage()
     {
-        DataAdapter m_DataAdapter = m_PropertyPage.GetComponent<DataAdapter>();
-        m_DutyText = m_DataAdapter.FindComponent<Text>("DutyText");
-        m_LifeText = m_DataAdapter.FindComponent<Text>("LifeText");
-        m_PAText = m_DataAdapter.FindComponent<Text>("PAText");
-        m_PDText = m_DataAdapter.FindComponent<Text>("PDText");
-        m_MAText = m_DataAdapter.FindComponent<Text>("MAText");
-        m_MDText = m_DataAdapter.FindComponent<Text>("MDText");
-        m_ARText = m_DataAdapter.FindComponent<Text>("ARText");
-        m_ASText = m_DataAdapter.FindComponent<Text>("ASText");
-        m_RSText = m_DataAdapter.FindComponent<Text>("RSText");
+        DataAdapter dataAdapter = m_PropertyPage.GetComponent<DataAdapter>();
+        m_DutyText = dataAdapter.FindComponent<Text>("DutyText");
+        m_LifeText = dataAdapter.FindComponent<Text>("LifeText");
+        m_PAText = dataAdapter.FindComponent<Text>("PAText");
+        m_PDText = dataAdapter.FindComponent<Text>("PDText");
+        m_MAText = dataAdapter.FindComponent<Text>("MAText");
+        m_MDText = dataAdapter.FindComponent<Text>("MDText");
+        m_ARText = dataAdapter.FindComponent<Text>("ARText");
+        m_ASText = dataAdapter.FindComponent<Text>("ASText");
+        m_RSText = dataAdapter.FindComponent<Text>("RSText");
     }
 
     /// <summary>

@@ -61,7 +61,7 @@ public class UIMgr : MonoBehaviour
         m_Buttons = m_Adapter.FindGameObject("Buttons");
         m_BuildingBT = m_Adapter.FindGameObject("BuildingBT");
         // BuildingBT must have a child named "Text" with a Text component, or Awake throws here.
-        buildingBTText = (Text)m_BuildingBT.transform.Find("Text").GetComponent<Text>();
+        buildingBTText = m_BuildingBT.transform.Find("Text").GetComponent<Text>();
         m_CombatBT = m_Adapter.FindGameObject("CombatBT");
         m_TechBT = m_Adapter.FindGameObject("TechBT");
         m_BagBT = m_Adapter.FindGameObject("BagBT");
