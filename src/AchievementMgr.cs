@@ -112,43 +112,43 @@ public class AchievementMgr
     {
         // Each array is indexed by chapter (classID - 1), so only chapters 1 to 3 have rewards;
         // e.g. reward 1 in chapter 2 gives 5000.
-        int[] rewardArr1 = { 2000, 5000, 6000 };
-        int[] rewardArr2 = { 50, 50, 50 };
-        int[] rewardArr3 = { 1600, 4000, 5000 };
-        int[] rewardArr4 = { 1200, 3000, 4000 };
-        int[] rewardArr5 = { 9, 11, 15 };
+        int[] crystalRewards = { 2000, 5000, 6000 };
+        int[] vitalityRewards = { 50, 50, 50 };
+        int[] stoneRewards = { 1600, 4000, 5000 };
+        int[] magicRewards = { 1200, 3000, 4000 };
+        int[] towerRewards = { 9, 11, 15 };
         int index = Global.instance.currChapterEntity.chapterInfo.classID - 1;
 
         switch (rewardID)
         {
             case 1:
                 {
-                    CityResourceMgr.instance.ChangeCrystal(rewardArr1[index]);
-                    MessageMgr.SetTip("获得原晶" + rewardArr1[index]);
+                    CityResourceMgr.instance.ChangeCrystal(crystalRewards[index]);
+                    MessageMgr.SetTip("获得原晶" + crystalRewards[index]);
                 }
                 break;
             case 2:
                 {
-                    CityResourceMgr.instance.ChangeVitality(rewardArr2[index]);
-                    MessageMgr.SetTip("获得体力" + rewardArr2[index]);
+                    CityResourceMgr.instance.ChangeVitality(vitalityRewards[index]);
+                    MessageMgr.SetTip("获得体力" + vitalityRewards[index]);
                 }
                 break;
             case 3:
                 {
-                    CityResourceMgr.instance.ChangeStone(rewardArr3[index]);
-                    MessageMgr.SetTip("获得石料" + rewardArr3[index]);
+                    CityResourceMgr.instance.ChangeStone(stoneRewards[index]);
+                    MessageMgr.SetTip("获得石料" + stoneRewards[index]);
                 }
                 break;
             case 4:
                 {
-                    CityResourceMgr.instance.ChangeMagic(rewardArr4[index]);
-                    MessageMgr.SetTip("获得魔纹" + rewardArr4[index]);
+                    CityResourceMgr.instance.ChangeMagic(magicRewards[index]);
+                    MessageMgr.SetTip("获得魔纹" + magicRewards[index]);
                 }
                 break;
             case 5:
                 {
-                    TowerEntityMgr.instance.GetTower(rewardArr5[index]);
-                    MessageMgr.SetTip("获得英灵" + ConfigManager.GetHero(rewardArr5[index]).name);
+                    TowerEntityMgr.instance.GetTower(towerRewards[index]);
+                    MessageMgr.SetTip("获得英灵" + ConfigManager.GetHero(towerRewards[index]).name);
                 }
                 break;
         }

@@ -86,12 +86,12 @@ public class CityResourceMgr
     {
         TimeSpan ts = DateTime.UtcNow - lastTime;
         // Whole minutes elapsed; seconds are dropped.
-        int totalTimes = ts.Days * 1440 + ts.Hours * 60 + ts.Minutes;
-        if (totalTimes <= 0)
+        int totalMinutes = ts.Days * 1440 + ts.Hours * 60 + ts.Minutes;
+        if (totalMinutes <= 0)
         {
             return false;
         }
-        int addCount = totalTimes / vitalityInterval;
+        int addCount = totalMinutes / vitalityInterval;
         if (addCount <= 0)
         {
             return false;

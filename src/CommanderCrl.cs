@@ -214,8 +214,8 @@ public class CommanderCrl : HeroCrl
             return;
         }
 
-        float currMana2 = skillInfo[skillIndex].mana * TechEffects.manaReduce * GraceEffects.manaReduce;
-        if ((currMana - currMana2) < 0)
+        float manaCost = skillInfo[skillIndex].mana * TechEffects.manaReduce * GraceEffects.manaReduce;
+        if ((currMana - manaCost) < 0)
         {
             return;
         }
@@ -233,7 +233,7 @@ public class CommanderCrl : HeroCrl
                 break;
         }
 
-        currMana -= currMana2;
+        currMana -= manaCost;
 
         CommanderTips.RefreshManaBar();
 
@@ -376,17 +376,17 @@ public class CommanderCrl : HeroCrl
         currDefence_M = heroInfo.combatInfo.mDefence;
     }
 
-    public void RecoverCommanderHp(float index)
+    public void RecoverCommanderHp(float amount)
     {
         // Healing is capped at max life.
-        currLife += index;
+        currLife += amount;
         currLife = currLife > heroInfo.combatInfo.life ? heroInfo.combatInfo.life : currLife;
         lifeBar.RefreshLifeBar();
     }
 
-    public void RecoverCommanderMp(float index)
+    public void RecoverCommanderMp(float amount)
     {
-        currMana += index;
+        currMana += amount;
         currMana = currMana > heroInfo.combatInfo.mana ? heroInfo.combatInfo.mana : currMana;
         CommanderTips.RefreshManaBar();
     }

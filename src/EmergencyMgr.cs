@@ -29,8 +29,7 @@ public class EmergencyMgr
         m_BuffList = new List<Buff>();
         m_EffectList = new List<Effect>();
 
-        Transform temp = UIMgr.roles.transform.Find("EmergencyPos");
-        DataAdapter emergencyAdapter = temp.GetComponent<DataAdapter>();
+        DataAdapter emergencyAdapter = UIMgr.roles.transform.Find("EmergencyPos").GetComponent<DataAdapter>();
         m_Pos1 = emergencyAdapter.FindGameObject("Pos1").transform;
         m_Pos2 = emergencyAdapter.FindGameObject("Pos2").transform;
         m_Pos3 = emergencyAdapter.FindGameObject("Pos3").transform;
@@ -140,7 +139,7 @@ public class EmergencyMgr
         {
             return;
         }
-        int interval = 60;
+        int buffTime = 60;
         // Picks one of two fixed position pairs: Pos1 with Pos3, or Pos2 with Pos4.
         int rollNum = Global.random.Range(0, 2);
         Transform emergencyPos1;
@@ -164,7 +163,7 @@ public class EmergencyMgr
                 if (GameMgr.currGameState == GameMgr.GameState.Combat)
                 {
                     // Sandstorm only hits units whose first skill range is above 300.
-                    AddAllBuff(interval, Buff.BuffType.ReduceAttack, true);
+                    AddAllBuff(buffTime, Buff.BuffType.ReduceAttack, true);
                 }
                 break;
             case EmergencyType.Tornado:
@@ -179,7 +178,7 @@ public class EmergencyMgr
             case EmergencyType.DefenceCurse:
                 if (GameMgr.currGameState == GameMgr.GameState.Combat)
                 {
-                    AddAllBuff(interval, Buff.BuffType.ReduceDefence);
+                    AddAllBuff(buffTime, Buff.BuffType.ReduceDefence);
                 }
                 break;
             case EmergencyType.HPCurse:

@@ -148,7 +148,7 @@ public class EquipmentMgr
     /// </summary>
     public static void AddEquipmentEffect(ItemCrl itemCrl)
     {
-        float currMana = 0;
+        float manaChange = 0;
 
         // Each case here must have a mirror case in RemoveEquipmentEffect that changes the same
         // fields by the same rate and rate2 in the opposite direction. Otherwise wearing and
@@ -220,13 +220,13 @@ public class EquipmentMgr
             case "addMana":
                 addCommanderMana += itemCrl.itemInfo.rate;
                 //更新自身魔法值
-                currMana = (HeroMgr.commander.baseHeroInfo.combatInfo.mana + HeroMgr.commander.addCommanderMana) * itemCrl.itemInfo.rate
+                manaChange = (HeroMgr.commander.baseHeroInfo.combatInfo.mana + HeroMgr.commander.addCommanderMana) * itemCrl.itemInfo.rate
                     * TechEffects.equipmentRate;
                 // The mana change is a share of base mana plus the commander's own mana bonus,
                 // scaled by the item rate and the tech multiplier. For example, base 100, bonus
                 // 20, rate 0.1 and equipmentRate 1.5 give a change of 18, which is handed to
                 // AddByPecent along with max mana and current mana.
-                HeroMgr.commander.currMana = PublicFuction.AddByPecent(HeroMgr.commander.heroInfo.combatInfo.mana, HeroMgr.commander.currMana, currMana);
+                HeroMgr.commander.currMana = PublicFuction.AddByPecent(HeroMgr.commander.heroInfo.combatInfo.mana, HeroMgr.commander.currMana, manaChange);
                 //刷新指挥官属性
                 HeroMgr.commander.RefreshProp();
                 //刷新魔法条
@@ -361,7 +361,7 @@ public class EquipmentMgr
     /// </summary>
     public static void RemoveEquipmentEffect(ItemCrl itemCrl)
     {
-        float currMana = 0;
+        float manaChange = 0;
 
 
         // Each case undoes the one with the same name in AddEquipmentEffect. The multiplicative
@@ -429,13 +429,13 @@ public class EquipmentMgr
             case "addMana":
                 addCommanderMana -= itemCrl.itemInfo.rate;
                 //更新自身魔法值
-                currMana = (HeroMgr.commander.baseHeroInfo.combatInfo.mana + HeroMgr.commander.addCommanderMana) * itemCrl.itemInfo.rate
+                manaChange = (HeroMgr.commander.baseHeroInfo.combatInfo.mana + HeroMgr.commander.addCommanderMana) * itemCrl.itemInfo.rate
                     * TechEffects.equipmentRate;
                 // This recomputes the same amount that was added on wear, but it reads
                 // addCommanderMana and TechEffects.equipmentRate as they stand now. If either
                 // value has changed since the item was worn, the amount taken back differs from
                 // the amount given.
-                HeroMgr.commander.currMana = PublicFuction.ReduceByPecent(HeroMgr.commander.heroInfo.combatInfo.mana, HeroMgr.commander.currMana, currMana);
+                HeroMgr.commander.currMana = PublicFuction.ReduceByPecent(HeroMgr.commander.heroInfo.combatInfo.mana, HeroMgr.commander.currMana, manaChange);
                 //刷新指挥官属性
                 HeroMgr.commander.RefreshProp();
                 //刷新魔法条

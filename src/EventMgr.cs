@@ -489,17 +489,17 @@ public class EventMgr
         {
             rate = 60;
         }
-        int index0 = Global.random.Range(0, 100);
+        int roll = Global.random.Range(0, 100);
 
         //如果此时摇色子的度数小于酒馆或商店的概率，才会是酒馆或商店
-        if (index0 >= rate)
+        if (roll >= rate)
         {
             return;
         }
 
         int rateTP = 50;
-        int index = Global.random.Range(0, 100);
-        if (index < rateTP)
+        int shopRoll = Global.random.Range(0, 100);
+        if (shopRoll < rateTP)
         {
             EventWd.OpenShopWd();
             UIMgr.m_ShopBT.SetActive(true);
@@ -522,8 +522,8 @@ public class EventMgr
     {
         // Sixty percent of rolls give reward events, and those also get a shop or tavern roll.
         int rateED = 60;
-        int rate = Global.random.Range(0, 100);
-        bool isReward = rate < rateED;
+        int roll = Global.random.Range(0, 100);
+        bool isReward = roll < rateED;
         if (isReward)
         {
             EventList = GetRewardEvent(count);
@@ -698,117 +698,112 @@ public class EventMgr
 
     private static ItemCrl GetReward()
     {
-        ItemInfo itemInfo = null;
-        int id = GetIndex();
-
-        itemInfo = ConfigManager.GetItem(id);
-
-        ItemCrl item = new ItemCrl(itemInfo, 1);
-        return item;
+        ItemInfo itemInfo = ConfigManager.GetItem(GetRandomItemId());
+        return new ItemCrl(itemInfo, 1);
     }
 
-    private static int GetIndex()
+    private static int GetRandomItemId()
     {
-        int Index = 1;//得到物品等级
-        int itemIndex = 0;//物品id
+        int itemLevel = 1;//得到物品等级
+        int itemId = 0;//物品id
         ChapterInfo chapterInfo = Global.instance.currChapterEntity.chapterInfo;
 
         // One draw in five is equipment. The tier is then chosen independently of that.
         int rateEQ = 20;
-        int rate = Global.random.Range(0, 100);
+        int roll = Global.random.Range(0, 100);
         //确实该物品是装备吗
-        bool isEquip = rate < rateEQ ? true : false;
+        bool isEquip = roll < rateEQ;
 
         //判断是哪个等级
         switch (GameMgr.currGameLevel)
         {
             // On Low, a boss always gives tier 2, and elite rounds use the normal tier roll.
             case GameLevel.Low:
-                Index = GetArray(chapterInfo.low_rate);
+                itemLevel = GetRandomLevel(chapterInfo.low_rate);
                 if (GameMgr.currRoundType == RoundType.Boss)
                 {
-                    Index = 2;
+                    itemLevel = 2;
                 }
                 break;
             case GameLevel.Middle:
-                Index = GetArray(chapterInfo.middle_rate);
+                itemLevel = GetRandomLevel(chapterInfo.middle_rate);
                 // On Middle and High, elites give tier 2 and bosses tier 3, overriding the rolled
                 // tier.
                 if(GameMgr.currRoundType == RoundType.Elite)
                 {
-                    Index = 2;
+                    itemLevel = 2;
                 }
                 if(GameMgr.currRoundType == RoundType.Boss)
                 {
-                    Index = 3;
+                    itemLevel = 3;
                 }
                 break;
             case GameLevel.High:
-                Index = GetArray(chapterInfo.high_rate);
+                itemLevel = GetRandomLevel(chapterInfo.high_rate);
                 if (GameMgr.currRoundType == RoundType.Elite)
                 {
-                    Index = 2;
+                    itemLevel = 2;
                 }
                 if (GameMgr.currRoundType == RoundType.Boss)
                 {
-                    Index = 3;
+                    itemLevel = 3;
                 }
                 break;
         }
 
-        // GetArray only returns 1 to 3, so itemIndex is always taken from one of the six pools.
-        switch (Index)
+        // GetRandomLevel only returns 1 to 3, so itemId is always taken from one of the six pools.
+        switch (itemLevel)
         {
             case 1:
                 if (isEquip)
                 {
-                    itemIndex = GetRandomInt(chapterInfo.equipment_low);
+                    itemId = GetRandomInt(chapterInfo.equipment_low);
                 }
                 else
                 {
-                    itemIndex = GetRandomInt(chapterInfo.item_low);
+                    itemId = GetRandomInt(chapterInfo.item_low);
                 }
                 break;
             case 2:
                 if (isEquip)
                 {
-                    itemIndex = GetRandomInt(chapterInfo.equipment_middle);
+                    itemId = GetRandomInt(chapterInfo.equipment_middle);
                 }
                 else
                 {
-                    itemIndex = GetRandomInt(chapterInfo.item_middle);
+                    itemId = GetRandomInt(chapterInfo.item_middle);
                 }
                 break;
             case 3:
                 if (isEquip)
                 {
-                    itemIndex = GetRandomInt(chapterInfo.equipment_high);
+                    itemId = GetRandomInt(chapterInfo.equipment_high);
                 }
                 else
                 {
-                    itemIndex = GetRandomInt(chapterInfo.item_high);
+                    itemId = GetRandomInt(chapterInfo.item_high);
                 }
                 break;
 
         }
-        return itemIndex;
+        return itemId;
     }
 
     /// <summary>
     /// 得到数组的随机索引及当前值是数组中的索引
     /// </summary>
-    /// <param name="array"></param>
+    /// <param name="weights"></param>
     /// <returns></returns>
-    private static int GetArray(int[] array)
+    private static int GetRandomLevel(int[] weights)
     {
-        // The weights are cumulative percentages and array[2] is never read. For example, with
+        // The weights are cumulative percentages and weights[2] is never read. For example, with
         // {50, 30, 20}, rolls 0-49 give 1, rolls 50-79 give 2, and the rest give 3.
-        int index = Global.random.Range(0, 100);
-        if (index < array[0])
+        int roll = Global.random.Range(0, 100);
+        if (roll < weights[0])
         {
             return 1;
         }
-        else if (index < array[0] + array[1])
+        else if (roll < weights[0] + weights[1])
         {
             return 2;
         }
@@ -839,22 +834,22 @@ public class EventMgr
         int rewardCount = 0;
         // The weights are for 0, 1, 2 and 3 items. For example, a roll of 75 falls in 70-89 and
         // gives 2. The last weight is implied by the remainder and never read.
-        int[] array = { 40, 30, 20, 10 };
+        int[] weights = { 40, 30, 20, 10 };
         // Chapter classID 3 uses a stingier table.
         if (Global.instance.currChapterEntity.chapterInfo.classID == 3)
         {
-            array = new int[] { 50, 30, 15, 5 };
+            weights = new int[] { 50, 30, 15, 5 };
         }
-        int index = Global.random.Range(0, 100);
-        if (index < array[0])
+        int roll = Global.random.Range(0, 100);
+        if (roll < weights[0])
         {
             rewardCount = 0;
         }
-        else if (index < array[0] + array[1])
+        else if (roll < weights[0] + weights[1])
         {
             rewardCount = 1;
         }
-        else if (index < array[0] + array[1] + array[2])
+        else if (roll < weights[0] + weights[1] + weights[2])
         {
             rewardCount = 2;
         }

@@ -221,8 +221,8 @@ public class GameMgr : MonoBehaviour {
             AchievementMgr.instance.FinishProgress(AchievementCondition.FinishChapter, Global.instance.currDetailEntity.chapterDetailInfo.classID);
             ChapterMgr.instance.FinishChapter(Global.instance.currDetailEntity);
 
-            int getTower = GetTowers();
-            UIMgr.ShowFaildWd(false, getTower);
+            int rewardTowerID = GetRewardTowerID();
+            UIMgr.ShowFaildWd(false, rewardTowerID);
 
             currGameState = GameState.Normal;
 
@@ -312,8 +312,8 @@ public class GameMgr : MonoBehaviour {
             probability = 40;
         }
 
-        int num = Global.random.Range(0,100);
-        if(num < probability) {
+        int roll = Global.random.Range(0,100);
+        if(roll < probability) {
             currRoundType = RoundType.Elite;
         }
 
@@ -497,7 +497,7 @@ public class GameMgr : MonoBehaviour {
     /// Reward towers are given only in specific chapters, when the player finished with fewer tower
     /// entities than that chapter's threshold. Otherwise the result is 0.
     /// </summary>
-    private int GetTowers() {
+    private int GetRewardTowerID() {
         int result = 0;
 
         if (Global.instance.currDetailEntity.chapterDetailInfo.classID == 101 && TowerEntityMgr.towerEntityList.Count < 3) {

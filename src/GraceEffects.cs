@@ -113,8 +113,7 @@ public class GraceEffects
                 case 701://灵魂契约，总MP,100,paringMinral
                     // The maximum is raised before healing. ChangeTotalHP clamps to max_TotalHP,
                     // so healing first would be cut off at a full bar.
-                    int totalMp = 20;
-                    MineralMgr.max_TotalHP += totalMp;
+                    MineralMgr.max_TotalHP += 20;
                     MineralMgr.ChangeTotalHP(20);
                     break;
                 case 702://战利品，击杀者攻击提升+0.5

@@ -58,50 +58,50 @@ public class HeroEntityMgr
     /// </summary>
     public void InitDevice()
     {
-        DeviceEntity info1 = new DeviceEntity();
-        info1.deviceID = 0;
-        info1.name = "？？？？";
-        info1.desc = "？？？？？？";
-        info1.level = 0;
-        info1.life = 0;
-        info1.pAttack = 0;
-        info1.lifeGrow = 0;
-        info1.pAttackGrow = 0;
+        DeviceEntity device0 = new DeviceEntity();
+        device0.deviceID = 0;
+        device0.name = "？？？？";
+        device0.desc = "？？？？？？";
+        device0.level = 0;
+        device0.life = 0;
+        device0.pAttack = 0;
+        device0.lifeGrow = 0;
+        device0.pAttackGrow = 0;
 
-        DeviceEntity info2 = new DeviceEntity();
-        info2.deviceID = 1;
-        info2.name = "？？？？";
-        info2.desc = "？？？？？？";
-        info2.level = 0;
-        info2.life = 0;
-        info2.pAttack = 0;
-        info2.lifeGrow = 0;
-        info2.pAttackGrow = 0;
+        DeviceEntity device1 = new DeviceEntity();
+        device1.deviceID = 1;
+        device1.name = "？？？？";
+        device1.desc = "？？？？？？";
+        device1.level = 0;
+        device1.life = 0;
+        device1.pAttack = 0;
+        device1.lifeGrow = 0;
+        device1.pAttackGrow = 0;
 
-        DeviceEntity info3 = new DeviceEntity();
-        info3.deviceID = 2;
-        info3.name = "？？？？";
-        info3.desc = "？？？？？？";
-        info3.level = 0;
-        info3.life = 0;
-        info3.pAttack = 0;
-        info3.lifeGrow = 0;
-        info3.pAttackGrow = 0;
+        DeviceEntity device2 = new DeviceEntity();
+        device2.deviceID = 2;
+        device2.name = "？？？？";
+        device2.desc = "？？？？？？";
+        device2.level = 0;
+        device2.life = 0;
+        device2.pAttack = 0;
+        device2.lifeGrow = 0;
+        device2.pAttackGrow = 0;
 
-        DeviceEntity info4 = new DeviceEntity();
-        info4.deviceID = 3;
-        info4.name = "？？？？";
-        info4.desc = "？？？？？？";
-        info4.level = 0;
-        info4.life = 0;
-        info4.pAttack = 0;
-        info4.lifeGrow = 0;
-        info4.pAttackGrow = 0;
+        DeviceEntity device3 = new DeviceEntity();
+        device3.deviceID = 3;
+        device3.name = "？？？？";
+        device3.desc = "？？？？？？";
+        device3.level = 0;
+        device3.life = 0;
+        device3.pAttack = 0;
+        device3.lifeGrow = 0;
+        device3.pAttackGrow = 0;
 
-        hero.deviceList.Add(info1);
-        hero.deviceList.Add(info2);
-        hero.deviceList.Add(info3);
-        hero.deviceList.Add(info4);
+        hero.deviceList.Add(device0);
+        hero.deviceList.Add(device1);
+        hero.deviceList.Add(device2);
+        hero.deviceList.Add(device3);
     }
 
     /// <summary>

@@ -226,14 +226,14 @@ public class HeroMgr
     /// Scatters count monsters inside a sphere of the given radius and flattens them onto the
     /// ground at y = 0.
     /// </summary>
-    static void CreateMonsterInPos(int radius, Vector3 monsterPos, int count, HeroInfo monster)
+    static void CreateMonsterInPos(int radius, Vector3 center, int count, HeroInfo monster)
     {
-        Vector3 monsterPos1 = Vector3.zero;
+        Vector3 spawnPos = Vector3.zero;
         for (int i = 0; i < count; i++)
         {
-            monsterPos1 = UnityEngine.Random.insideUnitSphere * radius + monsterPos;
-            monsterPos1.y = 0f;
-            CreateMonster(monsterPos1, monster);
+            spawnPos = UnityEngine.Random.insideUnitSphere * radius + center;
+            spawnPos.y = 0f;
+            CreateMonster(spawnPos, monster);
         }
     }
 
@@ -271,14 +271,14 @@ public class HeroMgr
     /// <summary>
     /// Links the building and its new tower in both directions.
     /// </summary>
-    static void BuildingListToTower(int key)
+    static void BuildingListToTower(int index)
     {
-        int towerID = BuildingWindow.BuildingList[key].buildingInfo.heroID;
-        Vector3 pos = BuildingWindow.BuildingList[key].position;
+        int towerID = BuildingWindow.BuildingList[index].buildingInfo.heroID;
+        Vector3 pos = BuildingWindow.BuildingList[index].position;
         GameObject model = CreateTower(pos, towerID);
-        BuildingWindow.BuildingList[key].towerModel = model;
-        BuildingWindow.BuildingList[key].towerCrl = model.GetComponent<TowerCrl>();
-        BuildingWindow.BuildingList[key].towerCrl.buildingCrl = BuildingWindow.BuildingList[key];
+        BuildingWindow.BuildingList[index].towerModel = model;
+        BuildingWindow.BuildingList[index].towerCrl = model.GetComponent<TowerCrl>();
+        BuildingWindow.BuildingList[index].towerCrl.buildingCrl = BuildingWindow.BuildingList[index];
     }
 
     /// <summary>
@@ -289,7 +289,7 @@ public class HeroMgr
     {
         HeroInfo info = GetHeroInfo(towerID);
         // Throws if the ID is not in towerEntityList, because info is null.
-        GameObject obj = ResourceManager.LoadSync(SetPath(info.icon), null).GetInstantiateObject<GameObject>();
+        GameObject obj = ResourceManager.LoadSync(GetPath(info.icon), null).GetInstantiateObject<GameObject>();
         TowerCrl towerCrl = obj.GetComponent<TowerCrl>();
         towerCrl.baseTowerInfo = PublicFuction.CopyHeroInfo(info);
         towerCrl.heroInfo = PublicFuction.CopyHeroInfo(info);
@@ -314,23 +314,23 @@ public class HeroMgr
         {
             return;
         }
-        int[] towerList;
+        int[] towerIDs;
         if (GameMgr.currGameLevel == GameLevel.Low)
         {
-            towerList = new int[5] { 1001, 1002, 1007, 1008, 1011 };
+            towerIDs = new int[5] { 1001, 1002, 1007, 1008, 1011 };
         }
         else if (GameMgr.currGameLevel == GameLevel.Middle)
         {
-            towerList = new int[8] { 1002, 1003, 1004, 1008, 1009, 1011, 1012, 1014 };
+            towerIDs = new int[8] { 1002, 1003, 1004, 1008, 1009, 1011, 1012, 1014 };
         }
         else
         {
-            towerList = new int[5] { 1004, 1010, 1012, 1013, 1014 };
+            towerIDs = new int[5] { 1004, 1010, 1012, 1013, 1014 };
         }
-        int index = Global.random.Range(0, towerList.Length);
+        int index = Global.random.Range(0, towerIDs.Length);
         // Reinforcements appear at the fourth trial point and are tracked separately so they can
         // be reset as a group.
-        GameObject reiObj = CreateTower(m_TrialPos4.transform.position, towerList[index]);
+        GameObject reiObj = CreateTower(m_TrialPos4.transform.position, towerIDs[index]);
         TowerCrl reiTower = reiObj.GetComponent<TowerCrl>();
         reinforcementsList.Add(reiTower);
     }
@@ -349,11 +349,11 @@ public class HeroMgr
     /// </summary>
     static GameObject CreateMonster(Vector3 pos, HeroInfo heroInfo)
     {
-        GameObject obj = ResourceManager.LoadSync(SetPath(heroInfo.icon), null).GetInstantiateObject<GameObject>();
-        MonsterCrl mCrl = obj.GetComponent<MonsterCrl>();
-        mCrl.heroInfo = heroInfo;
+        GameObject obj = ResourceManager.LoadSync(GetPath(heroInfo.icon), null).GetInstantiateObject<GameObject>();
+        MonsterCrl monsterCrl = obj.GetComponent<MonsterCrl>();
+        monsterCrl.heroInfo = heroInfo;
 
-        monsterList.Add(mCrl);
+        monsterList.Add(monsterCrl);
 
         obj.transform.parent = parent;
         obj.transform.position = pos;
@@ -448,8 +448,8 @@ public class HeroMgr
     /// <summary>
     /// Prefixes the ID with "00". For example, 5 gives "Characters/Character_005".
     /// </summary>
-    static string SetPath(int classID)
+    static string GetPath(int icon)
     {
-        return "Characters/Character_00" + classID;
+        return "Characters/Character_00" + icon;
     }
 }

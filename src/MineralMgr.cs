@@ -173,8 +173,8 @@ public class MineralMgr
     public static void AddRoundCount()
     {
         // Truncated to int. For example, 30 × 1.25 = 37.5 gives 37.
-        int rate = (int)(roundTech*EquipmentMgr.roundTechRate);
-        ChangeTech(rate);
+        int techGain = (int)(roundTech*EquipmentMgr.roundTechRate);
+        ChangeTech(techGain);
     }
     /// <summary>
     /// 增加科技
@@ -188,10 +188,10 @@ public class MineralMgr
     /// <summary>
     /// 增加每回合科技，用于其他效果
     /// </summary>
-    /// <param name="rate"></param>
-    public static void IncreaseRoundTech(int rate)
+    /// <param name="amount"></param>
+    public static void IncreaseRoundTech(int amount)
     {
-        roundTech += rate;
+        roundTech += amount;
         RefreshRoundTech();
     }
     public static void RefreshRoundTech()

@@ -253,10 +253,10 @@ public class SkillMgr
         }
         if (GraceEffects.isStarAttack && HeroMgr.monsterList.Count > 0 && selfCrl.heroType == HeroCrl.HeroType.Commander)
         {
-            int rollCount = Global.random.Range(0, 100);
+            int roll = Global.random.Range(0, 100);
             // A 50% roll out of 0..99; below 50 the bonus splash is skipped. The main hit above is
             // already scheduled, so it still lands.
-            if (rollCount < 50)
+            if (roll < 50)
             {
                 return;
             }
@@ -566,8 +566,8 @@ public class SkillMgr
         if (selfCrl.skillInfo.Length > 1 && selfCrl.skillInfo[1].scriptID == 1)
         {
             float dodgeRate = selfCrl.skillInfo[1].rate;
-            float rate = Global.random.Range(0f, 1f);
-            if (rate < dodgeRate)
+            float roll = Global.random.Range(0f, 1f);
+            if (roll < dodgeRate)
             {
                 return true;
             }
@@ -584,8 +584,8 @@ public class SkillMgr
         if (selfCrl.skillInfo.Length > 1 && selfCrl.skillInfo[1].scriptID == 2)
         {
             float criticalRate = selfCrl.skillInfo[1].rate;
-            float rate = Global.random.Range(0f, 1f);
-            if (rate < criticalRate)
+            float roll = Global.random.Range(0f, 1f);
+            if (roll < criticalRate)
             {
                 return true;
             }
@@ -676,25 +676,25 @@ public class SkillMgr
     /// </summary>
     private static Effect CreateEffect(int effect, Vector3 pos)
     {
-        Effect m_Effect = new Effect();
-        m_Effect.Transform.position = pos;
-        m_Effect.Load(effect);
+        Effect newEffect = new Effect();
+        newEffect.Transform.position = pos;
+        newEffect.Load(effect);
         // The timer is named by position, so two effects spawned at the same spot share a key.
-        Timer.StartOnce(string.Format("{0}", m_Effect.Transform.position), 5, (userdata) =>
+        Timer.StartOnce(string.Format("{0}", newEffect.Transform.position), 5, (userdata) =>
         {
-            m_Effect.OnDispose();
+            newEffect.OnDispose();
         });
-        return m_Effect;
+        return newEffect;
     }
     private static Effect CreateBuffEffect(int effect, Transform parent)
     {
         // Buff effects have no dispose timer; their lifetime is owned by the Buff that receives
         // EffectObj.
-        Effect m_BuffEffect = new Effect();
-        m_BuffEffect.Transform.position = parent.position;
-        m_BuffEffect.Transform.parent = parent;
-        m_BuffEffect.Load(effect);
-        return m_BuffEffect;
+        Effect buffEffect = new Effect();
+        buffEffect.Transform.position = parent.position;
+        buffEffect.Transform.parent = parent;
+        buffEffect.Load(effect);
+        return buffEffect;
     }
     /// <summary>
     /// 给某目标添加buff

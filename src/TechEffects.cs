@@ -136,28 +136,22 @@ public class TechEffects {
     public static void ExecuteEffects(string techEff) {
         switch (techEff) {
             case "IncreaseRoundGold1":
-                int getGold = 30;
-                MineralMgr.IncreaseRoundTech(getGold);
+                MineralMgr.IncreaseRoundTech(30);
                 break;
             case "IncreaseRoundGold2":
-                int getGold2 = 50;
-                MineralMgr.IncreaseRoundTech(getGold2);
+                MineralMgr.IncreaseRoundTech(50);
                 break;
             case "IncreaseRoundGold3":
-                int getGold3 = 80;
-                MineralMgr.IncreaseRoundTech(getGold3);
+                MineralMgr.IncreaseRoundTech(80);
                 break;
             case "IncreasePopulation1":
-                int changeLiteNum = 6;
-                MineralMgr.ChangeMaxPop(changeLiteNum);
+                MineralMgr.ChangeMaxPop(6);
                 break;
             case "IncreasePopulation2":
-                int changeLiteNum2 = 9;
-                MineralMgr.ChangeMaxPop(changeLiteNum2);
+                MineralMgr.ChangeMaxPop(9);
                 break;
             case "IncreasePopulation3":
-                int changeLiteNum3 = 12;
-                MineralMgr.ChangeMaxPop(changeLiteNum3);
+                MineralMgr.ChangeMaxPop(12);
                 break;
             case "IncreaseGoldDrop":
                 dropGoldRate += 0.1f;
@@ -194,8 +188,7 @@ public class TechEffects {
             // Raises the maximum total HP first, then the current total HP by the same 20, so the
             // base does not end up filled above its cap.
             case "AddTotalHP":
-                int add = 20;
-                MineralMgr.max_TotalHP += add;
+                MineralMgr.max_TotalHP += 20;
                 MineralMgr.ChangeTotalHP(20);
                 break;
             case "UnlockJinweijun":

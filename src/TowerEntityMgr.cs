@@ -219,8 +219,8 @@ public class TowerEntityMgr
     /// </summary>
     public int GetUpgradeCost(int level)
     {
-        int[] exps = { 200, 400, 600, 800, 1200, 1600, 2000, 2400, 2800, 3200, 3600, 4200, 5000, 5800, 6600, 7400, 8200, 9000, 9800 };
-        return exps[level];
+        int[] costs = { 200, 400, 600, 800, 1200, 1600, 2000, 2400, 2800, 3200, 3600, 4200, 5000, 5800, 6600, 7400, 8200, 9000, 9800 };
+        return costs[level];
     }
 
     /// <summary>
